@@ -1,0 +1,9 @@
+using Autofac.Core;
+
+namespace Mars.quariVia.Core
+{
+    public interface IBootstrapper
+    {
+        void Run();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Mars.quariVia.Core
+{
+    public interface ICameraInfo
+    {
+        string Name { get; }
+        string ID { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using Mars.Common;
+
+namespace Mars.quariVia.Core
+{
+    public interface ICameraSelector : IService
+    {
+        void SelectCamera();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Mars.quariVia.Core.Protection
+{
+    public interface IGuardantLicense
+    {
+        bool GetLicense(byte ProgId);
+    }
+}

@@ -1,0 +1,11 @@
+namespace Mars.quariVia.Core.Messaging
+{
+	internal class IsCliRequest
+	{
+	}
+
+	internal class IsCliResponse
+	{
+		public bool IsCli { get; set; }
+	}
+}

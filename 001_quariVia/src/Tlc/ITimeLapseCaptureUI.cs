@@ -1,0 +1,10 @@
+using Mars.Common;
+
+namespace Mars.quariVia.Core.Tlc
+{
+    [ServiceMeta(Shared = true)]
+    public interface ITimeLapseCaptureUI : IService
+    {
+        void Show();
+    }
+}

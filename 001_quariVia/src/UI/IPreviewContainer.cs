@@ -1,0 +1,10 @@
+using System.Drawing;
+
+namespace Mars.quariVia.Core.UI
+{
+    public interface IPreviewContainer
+    {
+        Size PreviewFrameSize { get; }
+        Size LiveViewSize { get; }
+    }
+}

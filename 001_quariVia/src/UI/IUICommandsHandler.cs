@@ -1,0 +1,13 @@
+using Mars.Common.Tools;
+
+namespace Mars.quariVia.Core.UI
+{
+    public interface IUICommandsHandler : ICaptureCommandsHandler
+    {
+        void ToggleCameraSettings();
+
+        void UpdateAeAf();
+
+        bool IsUpdateAeAfEnabled { get; }
+    }
+}

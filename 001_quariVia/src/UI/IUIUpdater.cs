@@ -1,0 +1,7 @@
+namespace Mars.quariVia.Core.UI
+{
+    public interface IUIUpdater
+    {
+        void UpdateInterface();
+    }
+}

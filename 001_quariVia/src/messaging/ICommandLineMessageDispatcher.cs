@@ -1,0 +1,7 @@
+namespace Mars.quariVia.Core.Messaging
+{
+    internal interface ICommandLineMessageDispatcher
+    {
+        void Dispatch(CommandLineMessage message);
+    }
+}
