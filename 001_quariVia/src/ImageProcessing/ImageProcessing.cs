@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Autofac.Core;
 using Mars.Common;
-using Mars.Common.Components;
 using Mars.Common.Controls;
 using Mars.Common.FormState;
 using Mars.Common.Logging;

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using Mars.Common.Core;
 using Mars.Common.Logging;
 using Mars.Common.Profiles;
 

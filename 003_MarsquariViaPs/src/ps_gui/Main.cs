@@ -1,6 +1,5 @@
 using System;
 using Mars.Common;
-using Mars.Common.IoC;
 using Mars.Common.Profiles;
 using Mars.quariVia.Core;
 

@@ -2,14 +2,12 @@ using System;
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using Mars.Common.Core;
 using Mars.Common.Logging;
 using LibUsbDotNet;
 using LibUsbDotNet.Info;
 
 namespace Mars.quariVia.Ps.Camera
 {
-    using RxResultType = RxResult<DateTime, ScanResult, Exception>;
     class A810 : CamBase
     {
         private const int flashModeNum       = 143;

@@ -35,11 +35,11 @@ namespace Mars.quariVia.Core
 			builder.RegisterInstance(icon).AsSelf();
 
 			builder.RegisterType<MainForm>().As<Form>().AsImplementedInterfaces().SingleInstance();
-			builder.Register(c => new ControlScheduler(c.Resolve<Form>())).As<IScheduler>().SingleInstance();
+			builder.Register(c => new Concurrency.ControlScheduler(c.Resolve<Form>())).As<IScheduler>().SingleInstance();
 
 			builder.RegisterGeneric(typeof(CommandLineService<>))
 				.As(typeof(ICommandLineService<>))
-				.FindConstructorsWith(BindingFlags.NonPublic)
+				.FindConstructorsWith(t => t.GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance))
 				.WithParameter("args", args)
 				.SingleInstance();
 

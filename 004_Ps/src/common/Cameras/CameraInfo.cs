@@ -1,5 +1,4 @@
 using System;
-using Mars.Common.Core;
 using LibUsbDotNet;
 using LibUsbDotNet.Info;
 using System.Collections.Generic;

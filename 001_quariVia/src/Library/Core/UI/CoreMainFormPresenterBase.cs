@@ -265,7 +265,7 @@ namespace Mars.quariVia.Core.UI
 			ImageProcessorForm imageProcessorForm = GetOpenImageProcessorForm();
 			if (imageProcessorForm != null)
 			{
-				new ControlScheduler(imageProcessorForm)
+				new Concurrency.ControlScheduler(imageProcessorForm)
 					.ScheduleAndWait(imageProcessorForm.Close);
 			}
 		}

@@ -5,8 +5,6 @@ using System.Linq.Expressions;
 using Mars.Common.Tools;
 using Mars.Common.Profiles;
 using ImageProcessorModule.Properties;
-using EventArgs = Mars.Common.Tools.EventArgs;
-using MarsSharedProperties = Mars.Common.Profiles.SharedProperties;
 
 namespace ImageProcessorModule
 {
