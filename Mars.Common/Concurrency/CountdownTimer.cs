@@ -39,7 +39,12 @@ namespace Mars.Common.Concurrency
             context = SynchronizationContext.Current;
             left = Seconds;
             start();
-            Post(() => tick(left));
+            if (left <= 0)
+            {
+                complete();
+                return;
+            }
+            tick(left);
             timer = new Timer(OnTimer, null, 1000, 1000);
         }
 

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using Mars.Common.Tools;
 
 namespace Mars.Common.Controls
 {
@@ -137,7 +138,7 @@ namespace Mars.Common.Controls
                 border = Color.FromArgb(112, 160, 215);
             }
 
-            using (GraphicsPath path = RoundedRectangle(bounds, 3))
+            using (GraphicsPath path = DrawingUtils.RoundedRectangle(bounds, 3))
             using (var brush = new LinearGradientBrush(bounds, top, bottom, LinearGradientMode.Vertical))
             using (var pen = new Pen(border))
             {
@@ -164,18 +165,6 @@ namespace Mars.Common.Controls
             {
                 g.FillPolygon(brush, points);
             }
-        }
-
-        private static GraphicsPath RoundedRectangle(Rectangle bounds, int radius)
-        {
-            int diameter = radius * 2;
-            var path = new GraphicsPath();
-            path.AddArc(bounds.Left, bounds.Top, diameter, diameter, 180, 90);
-            path.AddArc(bounds.Right - diameter, bounds.Top, diameter, diameter, 270, 90);
-            path.AddArc(bounds.Right - diameter, bounds.Bottom - diameter, diameter, diameter, 0, 90);
-            path.AddArc(bounds.Left, bounds.Bottom - diameter, diameter, diameter, 90, 90);
-            path.CloseFigure();
-            return path;
         }
 
         #endregion

@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using Mars.Common.Tools;
 
 namespace Mars.Common.Controls
 {
@@ -143,7 +144,7 @@ namespace Mars.Common.Controls
             }
 
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
-            using (GraphicsPath path = RoundedRectangle(bounds, 3))
+            using (GraphicsPath path = DrawingUtils.RoundedRectangle(bounds, 3))
             using (var brush = new LinearGradientBrush(bounds, begin, end, LinearGradientMode.Vertical))
             using (var pen = new Pen(ColorTable.MenuItemBorder))
             {
@@ -198,17 +199,5 @@ namespace Mars.Common.Controls
         }
 
         #endregion
-
-        private static GraphicsPath RoundedRectangle(Rectangle bounds, int radius)
-        {
-            int diameter = radius * 2;
-            var path = new GraphicsPath();
-            path.AddArc(bounds.Left, bounds.Top, diameter, diameter, 180, 90);
-            path.AddArc(bounds.Right - diameter, bounds.Top, diameter, diameter, 270, 90);
-            path.AddArc(bounds.Right - diameter, bounds.Bottom - diameter, diameter, diameter, 0, 90);
-            path.AddArc(bounds.Left, bounds.Bottom - diameter, diameter, diameter, 90, 90);
-            path.CloseFigure();
-            return path;
-        }
     }
 }

@@ -17,7 +17,6 @@ namespace Mars.Common.Exceptions
         public static void Start(IEnumerable<string> files)
         {
             configFiles = files.ToArray();
-            Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
             Application.ThreadException += OnThreadException;
             AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
         }
