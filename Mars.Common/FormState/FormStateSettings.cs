@@ -15,11 +15,6 @@ namespace Mars.Common.FormState
 
         protected FormStateSettings(ISaveableForm form)
         {
-            if (form == null)
-            {
-                throw new ArgumentNullException("form");
-            }
-
             this.form = form;
         }
 
