@@ -12,7 +12,7 @@ namespace Mars.Common.Profiles
     /// Keeps the settings of a module in an XML file in the data folder (subclasses name the module);
     /// also keeps the profiles, named sets of the modules' settings, in the Profiles folder.
     /// </summary>
-    public class CoreSettingsProvider : SettingsProvider
+    public class CoreSettingsProvider : SettingsProvider, IApplicationSettingsProvider
     {
         private const string ProfileExtension = ".xml";
 
@@ -20,6 +20,7 @@ namespace Mars.Common.Profiles
         private static IProfileInfo latestProfile;
 
         private readonly string moduleId;
+        private bool resetPending;
 
         public CoreSettingsProvider(string moduleId)
         {
@@ -42,6 +43,7 @@ namespace Mars.Common.Profiles
 
         public override SettingsPropertyValueCollection GetPropertyValues(SettingsContext context, SettingsPropertyCollection properties)
         {
+            resetPending = false;
             Dictionary<string, string> stored = ReadValues(SettingsFile);
             var values = new SettingsPropertyValueCollection();
             foreach (SettingsProperty property in properties)
@@ -60,6 +62,12 @@ namespace Mars.Common.Profiles
 
         public override void SetPropertyValues(SettingsContext context, SettingsPropertyValueCollection values)
         {
+            if (resetPending)
+            {
+                // Mono saves the old values right after a reset: they must not come back.
+                resetPending = false;
+                return;
+            }
             Dictionary<string, string> stored = ReadValues(SettingsFile);
             var changed = new List<string>();
             foreach (SettingsPropertyValue value in values)
@@ -83,6 +91,24 @@ namespace Mars.Common.Profiles
             {
                 ModuleAppSettings.NotifyLatestProfileModified(modules);
             }
+        }
+
+        /// <summary>
+        /// Forgets the stored values of the module: its settings go back to their defaults.
+        /// </summary>
+        public void Reset(SettingsContext context)
+        {
+            File.Delete(SettingsFile);
+            resetPending = true;
+        }
+
+        public SettingsPropertyValue GetPreviousVersion(SettingsContext context, SettingsProperty property)
+        {
+            return new SettingsPropertyValue(property);
+        }
+
+        public void Upgrade(SettingsContext context, SettingsPropertyCollection properties)
+        {
         }
 
         #endregion

@@ -7,6 +7,7 @@ using Mars.Common.Tools;
 using Mars.quariVia.Core.Properties;
 using Mars.quariVia.Core.UI;
 using Mars.Common.Logging;
+using ImageProcessingMode = ImageProcessorModule.ImageProcessorMode;
 
 namespace Mars.quariVia.Core.Tlc
 {

@@ -1,0 +1,14 @@
+// Managed stand-in for Emgu CV, written for quariVia (not Emgu's code).
+using System.Drawing;
+
+namespace Emgu.CV.Structure
+{
+    /// <summary>
+    /// One object found by a Haar cascade: its rectangle and the number of raw detections grouped into it.
+    /// </summary>
+    public struct MCvAvgComp
+    {
+        public Rectangle rect;
+        public int neighbors;
+    }
+}
