@@ -101,9 +101,17 @@ namespace Mars.Common
             }
         }
 
+        /// <summary>
+        /// The program's folder for temporary files (the image a TWAIN data source reads).
+        /// </summary>
         public static string TempDir
         {
-            get { return Path.Combine(Path.GetTempPath(), ProductName); }
+            get
+            {
+                string dir = Path.Combine(Path.GetTempPath(), ProductName);
+                Directory.CreateDirectory(dir);
+                return dir;
+            }
         }
 
         private static string RegKeyPath

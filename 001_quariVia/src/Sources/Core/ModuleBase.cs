@@ -8,7 +8,7 @@ using Mars.Common.Options;
 
 namespace Mars.quariVia.Core
 {
-	public class ModuleBase : Module
+	public class ModuleBase : Autofac.Module
 	{
 		protected override void Load(ContainerBuilder builder)
 		{

@@ -118,7 +118,7 @@ namespace Mars.quariVia.Core
             {
                 using (RegistryKey key = AppInfo.OpenAppRegKey())
                 {
-                    var res = key.GetValue("Language") as string;
+                    var res = key != null ? key.GetValue("Language") as string : null;
                     id = !String.IsNullOrWhiteSpace(res) ? res : "en";
                 }
             }

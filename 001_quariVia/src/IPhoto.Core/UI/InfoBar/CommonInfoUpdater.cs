@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Mars.Common;
 using Mars.Common.Logging;
 using Mars.Common.Tools;
-using Mars.quariVia.Core.Entity;
 using Mars.quariVia.Core.Properties;
 using Mars.quariVia.Core.Services;
 

@@ -28,7 +28,7 @@ namespace Mars.quariVia.Core.Messaging
 				profilesService.Value.Apply(message.CmdLine.Profile);
 			}
 
-			if(message.CmdLine.WindowMode != WindowMode.Unspecified)
+			if(message.CmdLine.WindowMode != WindowMode.Default)
 			{
 				bool compact = message.CmdLine.WindowMode == WindowMode.Compact;
 				handler.Value.SetCompactMode(compact);

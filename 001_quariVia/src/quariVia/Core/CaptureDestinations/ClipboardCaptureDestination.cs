@@ -23,7 +23,7 @@ namespace Mars.quariVia.Core.CaptureDestinations
         public void SendToClipboard(Image image)
         {
             // Clipboard access should be on main thread (or at least not on the current one)
-            scheduler.ScheduleAndWait(() => Clipboard.SetImage(image));
+            scheduler.ScheduleAndWait(() => Clipboard.SetImage(new Bitmap(image)));
         }
     }
 }
