@@ -48,12 +48,10 @@ namespace Mars.Common.Profiles
             var values = new SettingsPropertyValueCollection();
             foreach (SettingsProperty property in properties)
             {
+                // The default is given as the serialized value too: Mono saves an unread value as empty otherwise.
                 var value = new SettingsPropertyValue(property);
                 string text;
-                if (stored.TryGetValue(property.Name, out text))
-                {
-                    value.SerializedValue = text;
-                }
+                value.SerializedValue = stored.TryGetValue(property.Name, out text) ? text : property.DefaultValue;
                 value.IsDirty = false;
                 values.Add(value);
             }

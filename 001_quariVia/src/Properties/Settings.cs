@@ -597,5 +597,57 @@ namespace Mars.quariVia.Core.Properties {
                 this["MainFormWindowState"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::Mars.quariVia.Core.CoreModuleSettingsProvider))]
+        public string AdminPassword {
+            get {
+                return ((string)(this["AdminPassword"]));
+            }
+            set {
+                this["AdminPassword"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::Mars.quariVia.Core.CoreModuleSettingsProvider))]
+        public bool LockedMode {
+            get {
+                return ((bool)(this["LockedMode"]));
+            }
+            set {
+                this["LockedMode"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::Mars.quariVia.Core.CoreModuleSettingsProvider))]
+        public bool LockOnExit {
+            get {
+                return ((bool)(this["LockOnExit"]));
+            }
+            set {
+                this["LockOnExit"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.SettingsProviderAttribute(typeof(global::Mars.quariVia.Core.CoreModuleSettingsProvider))]
+        public string ExternalTools {
+            get {
+                return ((string)(this["ExternalTools"]));
+            }
+            set {
+                this["ExternalTools"] = value;
+            }
+        }
     }
 }

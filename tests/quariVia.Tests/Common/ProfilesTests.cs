@@ -51,6 +51,16 @@ namespace quariVia.Tests.Common
             Assert.Equal(new[] { "modified" }, module.Calls);
         }
 
+        [Fact]
+        public void SavingOneSettingKeepsTheDefaultsOfTheUnreadOnes()
+        {
+            NewModule();
+            var settings = new StudioSettings { Brightness = 3 };
+            settings.Save();
+
+            Assert.Equal("Shot", new StudioSettings().Prefix);
+        }
+
         private static StudioModule NewModule()
         {
             AppInfo.Init("quariViaTest", DeviceType.Ps, ProductType.Capture, false, new string[0]);
@@ -81,6 +91,13 @@ namespace quariVia.Tests.Common
             {
                 get { return (Point)this["Location"]; }
                 set { this["Location"] = value; }
+            }
+
+            [UserScopedSetting, DefaultSettingValue("Shot"), SettingsProvider(typeof(StudioProvider))]
+            public string Prefix
+            {
+                get { return (string)this["Prefix"]; }
+                set { this["Prefix"] = value; }
             }
         }
 
