@@ -99,7 +99,7 @@ namespace Mars.quariVia.Ps.Gui
                 if(camera.ParametersData.ImageQuality_Gui == "Superfine")
                 {
                     cbImageQuality.SelectedItem = "Fine";
-                    camera.SetParam(ParametersData.ParametersId.ImageQuality, cbImageQuality.SelectedItem.ToString());
+                    camera.SetParam(ParametersData.ParametersId.ImageQuality_id, cbImageQuality.SelectedItem.ToString());
                 }
                 cbImageQuality.Items.Remove("Superfine");
             }
@@ -138,7 +138,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.Resolution, cbResolution.SelectedItem.ToString());
+                camera.SetParam(ParametersData.ParametersId.Resolution_id, cbResolution.SelectedItem.ToString());
             }
         }
 
@@ -146,7 +146,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.ImageQuality, cbImageQuality.SelectedItem.ToString());
+                camera.SetParam(ParametersData.ParametersId.ImageQuality_id, cbImageQuality.SelectedItem.ToString());
             }
         }
 
@@ -154,7 +154,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.WhiteBalance, cbWhiteBalance.SelectedItem.ToString());
+                camera.SetParam(ParametersData.ParametersId.WhiteBalance_id, cbWhiteBalance.SelectedItem.ToString());
             }
         }
 
@@ -162,7 +162,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.FlashMode, cbFlashMode.SelectedItem.ToString());
+                camera.SetParam(ParametersData.ParametersId.FlashMode_id, cbFlashMode.SelectedItem.ToString());
             }
         }
 
@@ -170,7 +170,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.Zoom, tbZoom.Value);
+                camera.SetParam(ParametersData.ParametersId.Zoom_id, tbZoom.Value);
                 UpdateZoomLabel();
             }
         }
@@ -211,8 +211,8 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.RedEyeLamp, cbRedEyeCorr.SelectedItem.ToString());
-                camera.SetParam(ParametersData.ParametersId.RedEyeLampOnIntSw, cbRedEyeCorr.SelectedItem.ToString());
+                camera.SetParam(ParametersData.ParametersId.RedEyeLamp_id, cbRedEyeCorr.SelectedItem.ToString());
+                camera.SetParam(ParametersData.ParametersId.RedEyeComp_id, cbRedEyeCorr.SelectedItem.ToString());
             }
         }
 
@@ -220,7 +220,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.FlashPower, cbFlashPower.SelectedItem.ToString());
+                camera.SetParam(ParametersData.ParametersId.FlashPower_id, cbFlashPower.SelectedItem.ToString());
             }
         }
         #endregion

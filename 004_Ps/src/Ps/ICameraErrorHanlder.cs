@@ -1,6 +1,6 @@
 using System;
 using Mars.quariVia.Ps.Camera;
-using Mars.quariVia.Ps.Camera.ParametersData;
+using static Mars.quariVia.Ps.Camera.ParametersData;
 
 namespace Mars.quariVia.Ps
 {

@@ -8,7 +8,7 @@ using Mars.Common;
 using Mars.Common.Logging;
 using Mars.Common.Tools;
 using Mars.quariVia.Ps.Camera;
-using Mars.quariVia.Ps.Camera.ParametersData;
+using static Mars.quariVia.Ps.Camera.ParametersData;
 using Mars.quariVia.Ps.Camera.Sys;
 
 namespace Mars.quariVia.Ps
@@ -411,7 +411,7 @@ namespace Mars.quariVia.Ps
                 }
             }
             freezePreview = false;
-            OnCaptureCompleted(file_name);
+            OnCaptureCompleted(file_name, null);
         }
 
         protected void PreviewDecodeLoop()

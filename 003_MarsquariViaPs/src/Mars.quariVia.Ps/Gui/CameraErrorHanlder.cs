@@ -36,7 +36,7 @@ namespace Mars.quariVia.Ps.Gui
 		
 		public void HandleError(CameraError error, Func<ParametersData.ManualExpositionSupportLevel> ManualExpositionType)
 		{
-			Tools.Languages.AdjustCurrentThreadCulture();
+			Languages.AdjustCurrentThreadCulture();
 			Message = Mars.quariVia.Core.Properties.Resources.Status_NoCamera;
 			NeedsReconnect = false;
 			
@@ -50,17 +50,17 @@ namespace Mars.quariVia.Ps.Gui
 					break;
 				
 				// Не верный рабочий режим камеры
-				case CameraError.IncorrectCameraMode:
+				case CameraError.IncorrectMode:
 					NeedsReconnect = messaging.ErrorDialog(AppInfo.IsCapture && ManualExpositionType.Invoke() == ParametersData.ManualExpositionSupportLevel.Extended ? Resources.Camera_IncorrectCameraModeExt : Resources.Camera_IncorrectCameraMode);
 					break;
 				
 				// Недостаточно свободного места на диске
-				case CameraError.NoFreeDiskSpace:
+				case CameraError.NotEnoughDiskSpace:
 					Message = Resources.Status_NoFreeDiskSpace;
 					NeedsReconnect = messaging.ErrorDialog(Resources.NoFreeDiskSpace);
 					break;
 				
-				case CameraError.ErrorOldPSModule:
+				case CameraError.OldPSModule:
 					messaging.Error(Resources.Camera_ErrorOldPSModule);
 					break;
 

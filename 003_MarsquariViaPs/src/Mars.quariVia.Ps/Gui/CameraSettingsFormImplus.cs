@@ -116,7 +116,7 @@ namespace Mars.quariVia.Ps.Gui
                 if (camera.ParametersData.ImageQuality_Gui == "Superfine")
                 {
                     cbImageQuality.SelectedItem = "Fine";
-                    camera.SetParam(ParametersData.ParametersId.ImageQuality,
+                    camera.SetParam(ParametersData.ParametersId.ImageQuality_id,
                                     cbImageQuality.SelectedItem.ToString());
                 }
     
@@ -157,7 +157,7 @@ namespace Mars.quariVia.Ps.Gui
             cbRedEyeCorr.SelectedItem = camera.ParametersData.RedEyeLamp_Gui;
     
             if (camera.ParametersData.ManualExpositionType ==
-                ParametersData.ManualExpositionSupportLevel.NotSupported)
+                ParametersData.ManualExpositionSupportLevel.None)
             {
                 cbFlashComp.Enabled = false;
                 cbFlashComp.SelectedItem = null;
@@ -175,7 +175,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             { 
-                camera.SetParam(ParametersData.ParametersId.Resolution,
+                camera.SetParam(ParametersData.ParametersId.Resolution_id,
                                 cbResolution.SelectedItem.ToString());
             }
         }
@@ -184,7 +184,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.ImageQuality,
+                camera.SetParam(ParametersData.ParametersId.ImageQuality_id,
                                 cbImageQuality.SelectedItem.ToString());
             }
         }
@@ -193,7 +193,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.WhiteBalance,
+                camera.SetParam(ParametersData.ParametersId.WhiteBalance_id,
                                 cbWhiteBalance.SelectedItem.ToString());
             }
         }
@@ -202,7 +202,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.FlashMode,
+                camera.SetParam(ParametersData.ParametersId.FlashMode_id,
                                 cbFlashMode.SelectedItem.ToString());
             }
         }
@@ -211,7 +211,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.Zoom,
+                camera.SetParam(ParametersData.ParametersId.Zoom_id,
                                 tbZoom.Value);
     
                 UpdateZoomLabel();
@@ -261,9 +261,9 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.RedEyeLamp,
+                camera.SetParam(ParametersData.ParametersId.RedEyeLamp_id,
                                 cbRedEyeCorr.SelectedItem.ToString());
-                camera.SetParam(ParametersData.ParametersId.RedEyeReduction,
+                camera.SetParam(ParametersData.ParametersId.RedEyeComp_id,
                                 cbRedEyeCorr.SelectedItem.ToString());
             }
         }
@@ -272,7 +272,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.FlashPower,
+                camera.SetParam(ParametersData.ParametersId.FlashPower_id,
                                 cbFlashPower.SelectedItem.ToString());
             }
         }
@@ -289,7 +289,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.FlashCompensation,
+                camera.SetParam(ParametersData.ParametersId.FlashComp_id,
                                 cbFlashComp.SelectedItem.ToString());
             }
         }
@@ -298,7 +298,7 @@ namespace Mars.quariVia.Ps.Gui
 		{
             if (isAcceptUserInput)
             {
-                camera.SetParam(ParametersData.ParametersId.ISOMode,
+                camera.SetParam(ParametersData.ParametersId.ISOSpeed_id,
                                 cbISO.SelectedItem.ToString());
             }
 		}

@@ -95,7 +95,7 @@ namespace Mars.quariVia.Ps.Camera
             Parameters.ShootingMode_Camera = val;
         }
 
-        public override void setParam(Ps.ParametersData.ParametersId id)
+        public override void setParam(ParametersData.ParametersId id)
         {
             if (id == ParametersData.ParametersId.FlashPower_id)
             {

@@ -83,7 +83,7 @@ namespace Mars.quariVia.Ps.Camera
             Parameters.FlashPower_Camera = LoadFlashPower();
         }
 
-        public override void setParam(Ps.ParametersData.ParametersId id)
+        public override void setParam(ParametersData.ParametersId id)
         {
             if (id == ParametersData.ParametersId.FlashPower_id)
             {

@@ -3,7 +3,7 @@ using System.Drawing;
 using Mars.Common.Tools;
 using Mars.quariVia.Core;
 using Mars.quariVia.Ps.Camera;
-using Mars.quariVia.Ps.Camera.ParametersData;
+using static Mars.quariVia.Ps.Camera.ParametersData;
 
 namespace Mars.quariVia.Ps
 {

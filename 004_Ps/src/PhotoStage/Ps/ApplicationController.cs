@@ -9,6 +9,7 @@ using Mars.Common.Logging;
 using Mars.Common.Tools;
 using Mars.quariVia.Core;
 using Mars.quariVia.Core.Processing;
+using Mars.quariVia.Ps.Camera;
 using Mars.quariVia.Ps.Properties;
 using CameraParameters = Mars.quariVia.Ps.Camera.ParametersData;
 

@@ -150,7 +150,7 @@ namespace Mars.quariVia.Ps.Gui
         if (camera.ParametersData.ImageQuality_Gui == "Superfine")
         {
           cbImageQuality.SelectedItem = "Fine";
-          camera.SetParam(ParametersData.ParametersId.ImageQuality,
+          camera.SetParam(ParametersData.ParametersId.ImageQuality_id,
             cbImageQuality.SelectedItem.ToString());
         }
 
@@ -209,7 +209,7 @@ namespace Mars.quariVia.Ps.Gui
           camera.ParametersData.ExpComp_Gui;
 
         if (camera.ParametersData.ManualExpositionType ==
-          ParametersData.ManualExpositionSupportLevel.Full)
+          ParametersData.ManualExpositionSupportLevel.ExpAndFlash)
         {
           cbFlashComp.Enabled = true;
           cbFlashComp.SelectedItem =
@@ -223,14 +223,14 @@ namespace Mars.quariVia.Ps.Gui
       }
 
       bool tvEnabled = camera.ParametersData.ShootingMode_Gui ==
-        ParametersData.ShootingMode.AvMode ||
+        ParametersData.ShootingMode.AV ||
         camera.ParametersData.ShootingMode_Gui ==
-        ParametersData.ShootingMode.ManualMode;
+        ParametersData.ShootingMode.MANUAL;
 
       bool avEnabled = camera.ParametersData.ShootingMode_Gui ==
-        ParametersData.ShootingMode.TvMode ||
+        ParametersData.ShootingMode.TV ||
         camera.ParametersData.ShootingMode_Gui ==
-        ParametersData.ShootingMode.ManualMode;
+        ParametersData.ShootingMode.MANUAL;
 
       cbAv.Enabled = tvEnabled;
 
@@ -269,7 +269,7 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.MeteringType,
+        camera.SetParam(ParametersData.ParametersId.MeteringType_id,
           cbMetType.SelectedItem.ToString());
       }
     }
@@ -278,7 +278,7 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.Resolution,
+        camera.SetParam(ParametersData.ParametersId.Resolution_id,
           cbResolution.SelectedItem.ToString());
       }
     }
@@ -288,7 +288,7 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.ImageQuality,
+        camera.SetParam(ParametersData.ParametersId.ImageQuality_id,
           cbImageQuality.SelectedItem.ToString());
       }
     }
@@ -298,7 +298,7 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.WhiteBalance,
+        camera.SetParam(ParametersData.ParametersId.WhiteBalance_id,
           cbWhiteBalance.SelectedItem.ToString());
       }
     }
@@ -307,7 +307,7 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.ISOSpeed,
+        camera.SetParam(ParametersData.ParametersId.ISOSpeed_id,
           cbISO.SelectedItem.ToString());
       }
     }
@@ -316,7 +316,7 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.FocusingZone,
+        camera.SetParam(ParametersData.ParametersId.FocusingZone_id,
           cbFocusingZone.SelectedItem.ToString());
       }
     }
@@ -325,7 +325,7 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.FlashMode,
+        camera.SetParam(ParametersData.ParametersId.FlashMode_id,
           cbFlashMode.SelectedItem.ToString());
       }
     }
@@ -334,7 +334,7 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.Zoom,
+        camera.SetParam(ParametersData.ParametersId.Zoom_id,
           tbZoom.Value);
 
         UpdateZoomLabel();
@@ -384,7 +384,7 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.ExpComp,
+        camera.SetParam(ParametersData.ParametersId.ExpComp_id,
           cbExpComp.SelectedItem.ToString());
       }
     }
@@ -393,7 +393,7 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.FlashComp,
+        camera.SetParam(ParametersData.ParametersId.FlashComp_id,
           cbFlashComp.SelectedItem.ToString());
       }
     }
@@ -402,7 +402,7 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.Tv,
+        camera.SetParam(ParametersData.ParametersId.Tv_id,
           cbTv.SelectedItem.ToString());
       }
     }
@@ -411,7 +411,7 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.Av,
+        camera.SetParam(ParametersData.ParametersId.Av_id,
           cbAv.SelectedItem.ToString());
       }
     }
@@ -420,10 +420,10 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.RedEyeCorrection,
+        camera.SetParam(ParametersData.ParametersId.RedEyeComp_id,
           cbRedEyeCorr.SelectedItem.ToString());
 
-        camera.SetParam(ParametersData.ParametersId.RedEyeLamp,
+        camera.SetParam(ParametersData.ParametersId.RedEyeLamp_id,
           cbRedEyeCorr.SelectedItem.ToString());
       }
     }
@@ -432,7 +432,7 @@ namespace Mars.quariVia.Ps.Gui
     {
       if (isAcceptUserInput)
       {
-        camera.SetParam(ParametersData.ParametersId.FlashPower,
+        camera.SetParam(ParametersData.ParametersId.FlashPower_id,
           cbFlashPower.SelectedItem.ToString());
       }
     }
