@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -9,6 +10,7 @@ using Mars.Common.Controls;
 using Mars.Common.Logging;
 using Mars.quariVia.Core;
 using Mars.quariVia.Core.CaptureDestinations;
+using Mars.quariVia.Core.Messaging;
 using Mars.quariVia.Core.Processing;
 using Mars.quariVia.Core.Processors;
 using Mars.quariVia.Core.Services;
@@ -25,7 +27,7 @@ namespace Mars.quariVia.Ps.Gui
 	/// <summary>
 	///   Presenter of the Ps main form: menus, command buttons, live view and capture
 	/// </summary>
-	internal class MainFormPresenter : CoreMainFormPresenterBase, IUICommandsHandler
+	internal class MainFormPresenter : CoreMainFormPresenterBase, IUICommandsHandler, IMessageHandler
 	{
 		private const int SelfTimerSeconds = 10;
 
@@ -432,5 +434,20 @@ namespace Mars.quariVia.Ps.Gui
 		}
 
 		#endregion IUICommandsHandler
+
+		#region IMessageHandler
+
+		// Other instances' messages arrive on the messenger's thread: closing and the window mode belong to the window's thread.
+		void IMessageHandler.Shutdown()
+		{
+			UIScheduler.Schedule(Shutdown);
+		}
+
+		void IMessageHandler.SetCompactMode(bool isCompactMode)
+		{
+			UIScheduler.Schedule(() => SetCompactMode(isCompactMode));
+		}
+
+		#endregion IMessageHandler
 	}
 }
