@@ -19,6 +19,7 @@ using Mars.quariVia.Core.Profiles;
 using Mars.quariVia.Core.Properties;
 using Mars.quariVia.Core.Services;
 using Xunit;
+using static quariVia.Tests.Forms;
 
 namespace quariVia.Tests.Core
 {
@@ -201,22 +202,6 @@ namespace quariVia.Tests.Core
             var page = Controls<FileOptionsPage>(form).Single();
             Field<TextBox>(page, "txtImagePrefix").Text = prefix;
             Field<Button>(form, "btnOK").PerformClick();
-        }
-
-        private static IEnumerable<T> Controls<T>(Control parent) where T : Control
-        {
-            foreach (Control control in parent.Controls)
-            {
-                if (control is T)
-                    yield return (T)control;
-                foreach (T child in Controls<T>(control))
-                    yield return child;
-            }
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
         #endregion

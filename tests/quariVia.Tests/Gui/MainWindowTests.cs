@@ -17,6 +17,7 @@ using Mars.quariVia.Core.UI;
 using Mars.quariVia.Ps;
 using Mars.quariVia.Ps.Gui;
 using Xunit;
+using static quariVia.Tests.Forms;
 using CoreSettings = Mars.quariVia.Core.Properties.Settings;
 
 namespace quariVia.Tests.Gui
@@ -225,11 +226,6 @@ namespace quariVia.Tests.Gui
             return ((IMainForm)form).MainMenu.Items.OfType<ToolStripMenuItem>().SelectMany(menu => menu.DropDownItems.OfType<ToolStripItem>()).First(item => item.Text == text);
         }
 
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         private ToolStripItem Item(string field)
         {
             var adapter = (MenuItemAdapter)typeof(CoreMainFormPresenterBase).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(presenter);
@@ -240,17 +236,6 @@ namespace quariVia.Tests.Gui
         {
             Item(field).PerformClick();
             Application.DoEvents();
-        }
-
-        private static IEnumerable<T> Controls<T>(Control parent) where T : Control
-        {
-            foreach (Control control in parent.Controls)
-            {
-                if (control is T)
-                    yield return (T)control;
-                foreach (T child in Controls<T>(control))
-                    yield return child;
-            }
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ using ImageProcessorModule;
 using ImageProcessorModule.Properties;
 using Mars.Common;
 using Xunit;
+using static quariVia.Tests.Forms;
 
 namespace quariVia.Tests.ImageProcessing
 {
@@ -169,8 +170,8 @@ namespace quariVia.Tests.ImageProcessing
                 var form = Application.OpenForms.OfType<ImageProcessorForm>().FirstOrDefault();
                 if (form == null) return;
                 Application.Idle -= onIdle;
-                Control<TrackBar>(form, "trackZoom").Value = 60;
-                Control<Button>(form, "btnOK").PerformClick();
+                Field<TrackBar>(form, "trackZoom").Value = 60;
+                Field<Button>(form, "btnOK").PerformClick();
             };
             Application.Idle += onIdle;
 
@@ -196,14 +197,9 @@ namespace quariVia.Tests.ImageProcessing
             {
                 form.Show();
                 Application.DoEvents();
-                Control<Button>(form, button).PerformClick();
+                Field<Button>(form, button).PerformClick();
                 return processor.ProcessingResult;
             }
-        }
-
-        private static T Control<T>(Form form, string name)
-        {
-            return (T)typeof(ImageProcessorForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
 
         #endregion
