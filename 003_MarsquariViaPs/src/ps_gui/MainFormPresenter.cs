@@ -281,6 +281,12 @@ namespace Mars.quariVia.Ps.Gui
 			ConnectToSource();
 		}
 
+		protected override void OnFormClosed(object sender, FormClosedEventArgs e)
+		{
+			base.OnFormClosed(sender, e);
+			controller.Stop();
+		}
+
 		private void CameraConnectedChanged(bool connected)
 		{
 			if (!connected)
@@ -438,9 +444,14 @@ namespace Mars.quariVia.Ps.Gui
 		#region IMessageHandler
 
 		// Other instances' messages arrive on the messenger's thread: closing and the window mode belong to the window's thread.
+		// A close by message ends as File > Exit does: the main form closes, so its settings are saved.
 		void IMessageHandler.Shutdown()
 		{
-			UIScheduler.Schedule(Shutdown);
+			UIScheduler.Schedule(() =>
+			{
+				ExitApplication();
+				base.Shutdown();
+			});
 		}
 
 		void IMessageHandler.SetCompactMode(bool isCompactMode)

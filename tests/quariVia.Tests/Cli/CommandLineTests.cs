@@ -53,13 +53,13 @@ namespace quariVia.Tests.Cli
         }
 
         [Fact]
-        public void TheConsoleApplicationSavesOneShotUnderTheSaveAsName()
+        public void TheConsoleApplicationSavesOneShotUnderTheSaveAsNameAndStopsTheCamera()
         {
             using (IContainer container = Build("/SaveAs=" + shot))
             {
                 var parameters = container.Resolve<ICommandLineService<Mars.quariVia.Core.Cli.CommandLineParameters>>().Parameters;
                 container.Resolve<ConsoleApplication>().Run(parameters);
-                container.Resolve<Mars.quariVia.Ps.ApplicationController>().Stop();
+                Assert.False(container.Resolve<Mars.quariVia.Ps.ApplicationController>().IsCameraConnected);
             }
 
             Assert.True(File.Exists(shot));

@@ -11,6 +11,7 @@ using LibUsbDotNet.Simulation;
 using Mars.Common;
 using Mars.Common.Profiles;
 using Mars.quariVia.Core;
+using Mars.quariVia.Core.Messaging;
 using Mars.quariVia.Core.Protection;
 using Mars.quariVia.Core.Services;
 using Mars.quariVia.Core.UI;
@@ -166,12 +167,36 @@ namespace quariVia.Tests.Gui
         }
 
         [Fact]
-        public void CompactModeHidesTheMenuAndTheStatusBar()
+        public void CompactModeHidesTheMenuAndTheStatusBarAndKeepsTheWindowModesSize()
         {
+            Size windowMode = form.Size;
             Click("miCompactMode");
 
             Assert.False(((IMainForm)form).MainMenu.Visible);
             Assert.False(Controls<StatusStrip>(form).Single().Visible);
+            form.Close();
+            Assert.Equal(windowMode, CoreSettings.Default.MainFormSize);
+        }
+
+        [Fact]
+        public void ExitClosesTheWindowAndStopsTheCamera()
+        {
+            MenuItem("E&xit").PerformClick();
+            Application.DoEvents();
+
+            Assert.False(form.Visible);
+            Assert.False(Controller.IsCameraConnected);
+        }
+
+        [Fact]
+        public void AnotherInstancesShutdownMessageClosesTheWindowAsExitDoes()
+        {
+            CoreSettings.Default.HideToTray = true;
+            ((IMessageHandler)presenter).Shutdown();
+            Application.DoEvents();
+
+            Assert.False(form.Visible);
+            Assert.False(Controller.IsCameraConnected);
         }
 
         [Fact]

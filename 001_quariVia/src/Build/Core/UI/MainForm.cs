@@ -398,10 +398,11 @@ namespace Mars.quariVia.Core.UI
             set { Location = value; }
         }
 
+        // The saved size is the window mode's: compact mode hides the menu and the status bar.
         Size ISaveableForm.Size
         {
-            get { return Size; }
-            set { Size = value; }
+            get { return compactModeOn ? Size + new Size(0, statusStrip.Height + mainMenu.Height) : Size; }
+            set { Size = compactModeOn ? value - new Size(0, statusStrip.Height + mainMenu.Height) : value; }
         }
         #endregion
     }

@@ -132,6 +132,8 @@ namespace Mars.quariVia.Core.Cli
             {
                 Log.Warn("Failed to start preview. Exiting.");
             }
+
+            ApplicationController.Stop();
         }
 
         private void CreateSourceConnector()
