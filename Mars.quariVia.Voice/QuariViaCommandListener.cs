@@ -28,11 +28,11 @@ namespace Mars.quariVia.Voice
 		}
 
 		/// <summary>
-		/// Whether a speech recognizer is installed and voice commands are enabled in the settings.
+		/// Whether a speech recognizer is installed; phrases are heard only while voice commands are enabled in the settings.
 		/// </summary>
 		public static bool SpeechRecognitionAvailable
 		{
-			get { return RecognizerInstalled() && Settings.Default.VoiceCommandsEnabled; }
+			get { return RecognizerInstalled(); }
 		}
 
 		private static bool RecognizerInstalled()

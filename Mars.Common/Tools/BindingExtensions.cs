@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Linq.Expressions;
 using System.Windows.Forms;
 using Mars.Common.Expressions;
@@ -14,8 +15,24 @@ namespace Mars.Common.Tools
             Expression<Func<TControl, TValue>> controlProperty, TSource source,
             Expression<Func<TSource, TValue>> sourceProperty) where TControl : Control
         {
-            control.DataBindings.Add(controlProperty.GetNameFor(), source, sourceProperty.GetNameFor(), false,
+            string name = sourceProperty.GetNameFor();
+            Binding binding = control.DataBindings.Add(controlProperty.GetNameFor(), source, name, false,
                 DataSourceUpdateMode.OnPropertyChanged);
+
+            // Mono's Binding follows only the source's <Name>Changed events, not INotifyPropertyChanged.
+            var notifying = source as INotifyPropertyChanged;
+            if (notifying != null)
+            {
+                PropertyChangedEventHandler changed = (s, e) =>
+                {
+                    if (e.PropertyName == name)
+                    {
+                        binding.ReadValue();
+                    }
+                };
+                notifying.PropertyChanged += changed;
+                control.Disposed += (s, e) => notifying.PropertyChanged -= changed;
+            }
         }
 
         public static void RemoveBinding<TControl, TValue>(this TControl control,

@@ -39,6 +39,7 @@ namespace Mars.quariVia.Core.Processors
 			settings.Mode = rbNormalization.Checked ? BackgroundCorrectionMode.Auto : BackgroundCorrectionMode.ByPreset;
 			settings.Preset = ((CorrectionPreset)cmbPreset.SelectedItem).Name;
 			settings.ProcessPreview = chkProcessOnPreview.Checked;
+			settings.Save();
 			SettingsChanged();
 		}
 

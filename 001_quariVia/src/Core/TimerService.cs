@@ -32,7 +32,7 @@ namespace Mars.quariVia.Core.Services
       this.timer = new CountdownTimer(
           start: () => message = this.indicator.Show("Timer..."),
           tick: (tick) => this.status.Update(string.Format("Timer {0} seconds from {1}", tick, Seconds)),
-          complete: () => message.Dispose());
+          complete: () => { message.Dispose(); this.status.Update(string.Empty); });
     }
 
     public void Start()

@@ -106,7 +106,7 @@ namespace Mars.quariVia.Core.Services
 
       Log.DebugFormat("RunInformant(): starting");
       status.Update("Attention. Look into the camera. Shooting.");
-      this.countDown.Show();
+      scheduler.Schedule(() => this.countDown.Show());
       Informant.Instance.Execute();
       status.Update(string.Empty);
       Log.DebugFormat("RunInformant(): executed");

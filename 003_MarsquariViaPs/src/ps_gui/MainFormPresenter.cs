@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reactive.Concurrency;
 using System.Reactive.Linq;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using Mars.Common.Controls;
 using Mars.Common.Logging;
@@ -51,6 +50,8 @@ namespace Mars.quariVia.Ps.Gui
 		private CommandLink btnUpdateAeAf;
 		private CommandLink btnCameraSettings;
 		private bool cameraSettingsVisible;
+		private bool selfTimerRunning;
+		private IDisposable cameraReady;
 
 		public MainFormPresenter(ApplicationController controller, ZoomControl zoomControl,
 			Func<IPreviewContainer, CommonInfoUpdater> commonInfoUpdaterFactory,
@@ -79,6 +80,8 @@ namespace Mars.quariVia.Ps.Gui
 		public IBackgroundCorrectionOptions BackgroundCorrectionOptions { get; set; }
 
 		public IExternalToolsService ExternalToolsService { get; set; }
+
+		public ICameraList CameraList { get; set; }
 
 		#endregion Dependencies
 
@@ -271,6 +274,7 @@ namespace Mars.quariVia.Ps.Gui
 			controller.ReconnectRequested.ObserveOn(UIScheduler).Subscribe(_ => ReconnectToSource());
 			controller.ImageCaptureRequested.ObserveOn(UIScheduler).Subscribe(_ => CaptureInCurrentMode());
 			controller.CaptureCompleted.ObserveOn(UIScheduler).Subscribe(OnCaptureCompleted);
+			cameraReady = CameraList.CameraReady.ObserveOn(UIScheduler).Where(_ => !controller.IsCameraConnected).Subscribe(_ => ConnectToSource());
 			controller.Initialize();
 			UpdateInterface();
 		}
@@ -284,6 +288,7 @@ namespace Mars.quariVia.Ps.Gui
 		protected override void OnFormClosed(object sender, FormClosedEventArgs e)
 		{
 			base.OnFormClosed(sender, e);
+			cameraReady.Dispose();
 			controller.Stop();
 		}
 
@@ -344,6 +349,18 @@ namespace Mars.quariVia.Ps.Gui
 				return;
 			}
 
+			ApplyProcessingSettings();
+		}
+
+		// A profile change ends here: the processing settings follow it as the window does.
+		protected override void ApplySettings()
+		{
+			base.ApplySettings();
+			ApplyProcessingSettings();
+		}
+
+		private void ApplyProcessingSettings()
+		{
 			controller.ApplyFaceDetectionSettings();
 			controller.ApplyRotationSettings();
 			controller.ApplyBackgroundProcessingSettings();
@@ -355,12 +372,23 @@ namespace Mars.quariVia.Ps.Gui
 			controller.EnableExposureControl(miExposureWarning.Checked);
 		}
 
+		// A click during the countdown adds nothing: the countdown that runs captures once when it ends.
 		private void StartSelfTimer()
 		{
+			if (selfTimerRunning)
+			{
+				return;
+			}
+
+			selfTimerRunning = true;
 			TimerService.Seconds = SelfTimerSeconds;
 			TimerService.Enabled = true;
 			TimerService.Start();
-			Observable.Timer(TimeSpan.FromSeconds(SelfTimerSeconds)).ObserveOn(UIScheduler).Subscribe(_ => CaptureInCurrentMode());
+			Observable.Timer(TimeSpan.FromSeconds(SelfTimerSeconds)).ObserveOn(UIScheduler).Subscribe(_ =>
+			{
+				selfTimerRunning = false;
+				CaptureInCurrentMode();
+			});
 		}
 
 		#endregion Interface state
@@ -374,10 +402,16 @@ namespace Mars.quariVia.Ps.Gui
 				return;
 			}
 
+			// The countdown before shooting runs on a worker thread while the window paints it: the shot follows it.
+			OnCaptureBefore();
+			Observable.Start(VoiceService.RunInformant).ObserveOn(UIScheduler).Subscribe(_ => Capture(destination));
+		}
+
+		private void Capture(ICaptureDestination destination)
+		{
 			bool nothingPending = true;
 			try
 			{
-				OnCaptureBefore();
 				nothingPending = controller.CaptureImage(destination);
 			}
 			catch (Exception ex)
@@ -398,7 +432,6 @@ namespace Mars.quariVia.Ps.Gui
 		{
 			isCapturing.OnNext(true);
 			UpdateInterface(false);
-			Task.Factory.StartNew(VoiceService.RunInformant);
 		}
 
 		protected override void OnCaptureAfter()

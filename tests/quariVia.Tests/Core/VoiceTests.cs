@@ -28,6 +28,9 @@ namespace quariVia.Tests.Core
         {
             AppInfo.Init("quariViaTest", DeviceType.Ps, ProductType.Capture, false, new string[0]);
             VoiceSettings.Default.Reset();
+            // The listener is one for the process: forget the commands of other tests' windows, whose containers are gone.
+            foreach (FieldInfo handlers in typeof(QuariViaCommandListener).GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(f => f.FieldType == typeof(EventHandler<Mars.Common.Tools.EventArgs<string>>)))
+                handlers.SetValue(QuariViaCommandListener.Instance, null);
             var builder = new ContainerBuilder();
             builder.RegisterModule(new CoreModule(new string[0]));
             builder.RegisterInstance(commands).As<IUICommandsHandler>();
@@ -40,12 +43,12 @@ namespace quariVia.Tests.Core
         }
 
         [Fact]
-        public void RecognizedPhraseRunsItsCommandWhileTheCommandIsEnabled()
+        public void RecognizedPhraseRunsItsCommandWhileTheCommandIsEnabledEvenIfSwitchedOnAfterTheStart()
         {
-            VoiceSettings.Default.VoiceCommandsEnabled = true;
             var voice = container.Resolve<IVoiceService>();
             voice.AddCountDownControl(preview, preview);
             voice.Start();
+            VoiceSettings.Default.VoiceCommandsEnabled = true;
 
             Recognize("capture to file");
             commands.FileEnabled = false;

@@ -12,14 +12,18 @@ using Mars.Common;
 using Mars.Common.Profiles;
 using Mars.quariVia.Core;
 using Mars.quariVia.Core.Messaging;
+using Mars.quariVia.Core.Processors;
+using Mars.quariVia.Core.Profiles;
 using Mars.quariVia.Core.Protection;
 using Mars.quariVia.Core.Services;
 using Mars.quariVia.Core.UI;
 using Mars.quariVia.Ps;
 using Mars.quariVia.Ps.Gui;
+using Mars.quariVia.Voice;
 using Xunit;
 using static quariVia.Tests.Forms;
 using CoreSettings = Mars.quariVia.Core.Properties.Settings;
+using VoiceSettings = Mars.quariVia.Voice.Properties.Settings;
 
 namespace quariVia.Tests.Gui
 {
@@ -149,13 +153,81 @@ namespace quariVia.Tests.Gui
         }
 
         [Fact]
-        public void SelfTimerCapturesAfterItsCountdown()
+        public void SelfTimerCapturesOnceAfterItsCountdownAndClearsItsStatus()
         {
-            ((MenuItemAdapter)presenter.GetType().GetField("miSelfTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(presenter)).GetToolStripItem().PerformClick();
+            var selfTimer = ((MenuItemAdapter)presenter.GetType().GetField("miSelfTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(presenter)).GetToolStripItem();
+            selfTimer.PerformClick();
             Application.DoEvents();
             Assert.Empty(Shots());
+            Thread.Sleep(1000);
+            selfTimer.PerformClick();
 
             Until(() => Shots().Length == 1);
+            Thread.Sleep(1500);
+            Application.DoEvents();
+            Assert.Single(Shots());
+            Assert.Equal("", Controls<StatusStrip>(form).Single().Items["statusLabel"].Text);
+        }
+
+        [Fact]
+        public void TheCountdownIsShownOverThePreviewBeforeTheShot()
+        {
+            VoiceSettings.Default.InformantEnabled = true;
+            VoiceSettings.Default.InformantSeconds = 2;
+            var countdown = Controls<InformantCountdownControl>(form).Single();
+            Click("miCaptureToFile");
+
+            Until(() => countdown.Visible && countdown.Controls[0].Text == "1");
+            Assert.Empty(Shots());
+            Until(() => Shots().Length == 1);
+            VoiceSettings.Default.Reset();
+        }
+
+        [Fact]
+        public void ApplyingAProfileTurnsThePreviewAsTheProfileSays()
+        {
+            CoreSettingsProvider.Init(new ModuleAppSettings[] { new CoreModuleAppSettings() });
+            var profiles = container.Resolve<IProfilesService>();
+            MenuItem("Rotate &left").PerformClick();
+            profiles.Create("Turned", (SettingsType[])Enum.GetValues(typeof(SettingsType)));
+            MenuItem("Reset r&otation").PerformClick();
+            var preview = Controls<Control>(form).OfType<IPreviewContainer>().Single();
+            Until(() => preview.PreviewFrameSize == new Size(640, 480));
+
+            profiles.Apply("Turned");
+            Until(() => preview.PreviewFrameSize == new Size(480, 640));
+            profiles.Delete("Turned");
+            MenuItem("Reset r&otation").PerformClick();
+        }
+
+        [Fact]
+        public void UntickingAButtonInTheSettingsHidesIt()
+        {
+            CoreSettings.Default.ShowCaptureToClipboardButton = false;
+
+            Assert.False(Field<Control>(presenter, "btnCaptureToClipboard").Visible);
+        }
+
+        [Fact]
+        public void BackgroundCorrectionIsKeptInItsSettingsFile()
+        {
+            MenuItem("&Background correction...").PerformClick();
+            var options = Application.OpenForms.OfType<BackgroundCorrectionOptionsForm>().Single();
+            Field<CheckBox>(options, "chkProcessingEnabled").Checked = true;
+            Field<Button>(options, "btnOk").PerformClick();
+
+            Assert.True(new BackgroundCorrection.Properties.Settings().Enabled);
+            BackgroundCorrection.Properties.Settings.Default.Reset();
+        }
+
+        [Fact]
+        public void ACameraPluggedInAgainIsConnected()
+        {
+            SimulatedCamera.Unplug();
+            Until(() => !Controller.IsCameraConnected);
+
+            SimulatedCamera.Plug();
+            Until(() => Controller.IsCameraConnected);
         }
 
         [Fact]

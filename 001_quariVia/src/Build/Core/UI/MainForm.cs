@@ -193,7 +193,7 @@ namespace Mars.quariVia.Core.UI
             // 
             // previewSizeStatusLabel
             // 
-            previewSizeStatusLabel.AutoSize = false;
+            previewSizeStatusLabel.AutoSize = true;
             previewSizeStatusLabel.BackColor = Color.Transparent;
             previewSizeStatusLabel.BorderSides = ToolStripStatusLabelBorderSides.Left;
             previewSizeStatusLabel.ForeColor = SystemColors.ControlText;
@@ -211,7 +211,7 @@ namespace Mars.quariVia.Core.UI
             // 
             // previewRateStatusLabel
             // 
-            previewRateStatusLabel.AutoSize = false;
+            previewRateStatusLabel.AutoSize = true;
             previewRateStatusLabel.BackColor = Color.Transparent;
             previewRateStatusLabel.BorderSides = ToolStripStatusLabelBorderSides.Left;
             previewRateStatusLabel.ForeColor = SystemColors.ControlText;
