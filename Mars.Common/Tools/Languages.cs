@@ -34,11 +34,6 @@ namespace Mars.Common.Tools
                 get { return culture.Name; }
             }
 
-            public CultureInfo Culture
-            {
-                get { return culture; }
-            }
-
             public override string ToString()
             {
                 string name = culture.NativeName;

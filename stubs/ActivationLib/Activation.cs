@@ -7,20 +7,8 @@ namespace ActivationLib
     /// </summary>
     public class ActivationParams
     {
-        public string[] ActivateUrls { get; private set; }
-
-        public string Url { get; private set; }
-
-        public string RequestParam { get; private set; }
-
-        public string Key { get; private set; }
-
         public ActivationParams(string[] activateUrls, string url, string requestParam, string key)
         {
-            ActivateUrls = activateUrls;
-            Url = url;
-            RequestParam = requestParam;
-            Key = key;
         }
     }
 

@@ -272,7 +272,7 @@ namespace Emgu.CV
             {
                 var all = new MCvAvgComp[n];
                 for (int i = 0; i < n; i++)
-                    all[i] = new MCvAvgComp { rect = rects[i], neighbors = 1 };
+                    all[i] = new MCvAvgComp { rect = rects[i] };
                 return all;
             }
 
@@ -338,7 +338,7 @@ namespace Emgu.CV
                         (count[j] > Math.Max(3, count[i]) || count[i] < 3);
                 }
                 if (!inside)
-                    result.Add(new MCvAvgComp { rect = r1, neighbors = count[i] });
+                    result.Add(new MCvAvgComp { rect = r1 });
             }
             return result.ToArray();
         }

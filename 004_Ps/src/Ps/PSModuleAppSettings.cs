@@ -40,49 +40,23 @@ namespace Mars.quariVia.Ps
 
         #region Profile events
 
-        public new static event EventHandler<EventArgs<string>> ProfileChanged
-        {
-            add { _profileChanged += value; }
-            remove { _profileChanged -= value; }
-        }
-        private static EventHandler<EventArgs<string>> _profileChanged = (s, e) => { };
-
-        public new static event EventHandler<EventArgs<string>> ProfileUpdated
-        {
-            add { _profileUpdated += value; }
-            remove { _profileUpdated -= value; }
-        }
-        private static EventHandler<EventArgs<string>> _profileUpdated = (s, e) => { };
-
-        public new static event EventHandler ProfileSaving
-        {
-            add { _profileSaving += value; }
-            remove { _profileSaving -= value; }
-        }
-        private static EventHandler _profileSaving = (s, e) => { };
-
-        public new static event EventHandler LatestProfileModified
-        {
-            add { _latestProfileModified += value; }
-            remove { _latestProfileModified -= value; }
-        }
-        private static EventHandler _latestProfileModified = (s, e) => { };
+        public new static event EventHandler<EventArgs<string>> ProfileChanged = (s, e) => { };
 
         public override Action<string> ProfileChangedCallback
         {
-            get { return name => _profileChanged(this, new EventArgs<string> { Data = name }); }
+            get { return name => ProfileChanged(this, new EventArgs<string> { Data = name }); }
         }
         public override Action<string> ProfileUpdatedCallback
         {
-            get { return name => _profileUpdated(this, new EventArgs<string> { Data = name }); }
+            get { return name => { }; }
         }
         public override Action ProfileSavingCallback
         {
-            get { return () => _profileSaving(this, EventArgs.Empty); }
+            get { return () => { }; }
         }
         public override Action LatestProfileModifiedCallback
         {
-            get { return () => _latestProfileModified(this, EventArgs.Empty); }
+            get { return () => { }; }
         }
 
         #endregion

@@ -13,11 +13,6 @@ namespace Emgu.CV.Structure
             this.intensity = intensity;
         }
 
-        public double Intensity
-        {
-            get { return intensity; }
-        }
-
         public int Dimension
         {
             get { return 1; }

@@ -4,11 +4,10 @@ using System.Drawing;
 namespace Emgu.CV.Structure
 {
     /// <summary>
-    /// One object found by a Haar cascade: its rectangle and the number of raw detections grouped into it.
+    /// One object found by a Haar cascade: its rectangle.
     /// </summary>
     public struct MCvAvgComp
     {
         public Rectangle rect;
-        public int neighbors;
     }
 }

@@ -89,14 +89,6 @@ namespace LibUsbDotNet.Simulation
 		}
 
 		/// <summary>
-		/// The number of objects on the card (folders included).
-		/// </summary>
-		public static int ObjectCount
-		{
-			get { lock (sync) { engine.Psm.Update(DateTime.Now); return engine.Store.Count; } }
-		}
-
-		/// <summary>
 		/// The names of the files on the card.
 		/// </summary>
 		public static string[] FileNames

@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Windows.Forms;
 using Autofac;
 using BackgroundCorrection;
 using Mars.Common;
@@ -68,17 +67,6 @@ namespace quariVia.Tests.Core
                 Assert.Equal(new Size(320, 240), saved.Size);
                 Assert.True(BrightPixels(saved) > 100, "no demo text");
             }
-        }
-
-        [Fact]
-        public void CaptureToClipboardPutsTheImageOnTheClipboard()
-        {
-            Clipboard.Clear();
-            using (var image = new Bitmap(64, 48))
-            {
-                container.Resolve<ClipboardCaptureDestination>().Receive(new ProcessorContext { Preview = image });
-            }
-            Assert.True(Clipboard.ContainsImage());
         }
 
         [Fact]

@@ -240,30 +240,6 @@ namespace Mars.quariVia.Ps.Camera
 			set { SetByCamera(ref flashPower, value); }
 		}
 
-		public int Av_Camera
-		{
-			get { return Get(ref av); }
-			set { SetByCamera(ref av, value); }
-		}
-
-		public int Tv_Camera
-		{
-			get { return Get(ref tv); }
-			set { SetByCamera(ref tv, value); }
-		}
-
-		public int ExpComp_Camera
-		{
-			get { return Get(ref expComp); }
-			set { SetByCamera(ref expComp, value); }
-		}
-
-		public int FlashComp_Camera
-		{
-			get { return Get(ref flashComp); }
-			set { SetByCamera(ref flashComp, value); }
-		}
-
 		public BatteryLevel BatteryLevel_Camera
 		{
 			get { return Get(ref batteryLevel); }
