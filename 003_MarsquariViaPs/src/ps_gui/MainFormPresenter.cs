@@ -404,10 +404,10 @@ namespace Mars.quariVia.Ps.Gui
 
 			// The countdown before shooting runs on a worker thread while the window paints it: the shot follows it.
 			OnCaptureBefore();
-			Observable.Start(VoiceService.RunInformant).ObserveOn(UIScheduler).Subscribe(_ => Capture(destination));
+			Observable.Start(VoiceService.RunInformant).ObserveOn(UIScheduler).Subscribe(_ => CaptureNow(destination));
 		}
 
-		private void Capture(ICaptureDestination destination)
+		private void CaptureNow(ICaptureDestination destination)
 		{
 			bool nothingPending = true;
 			try
