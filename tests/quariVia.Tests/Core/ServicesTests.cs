@@ -118,6 +118,29 @@ namespace quariVia.Tests.Core
         }
 
         [Fact]
+        public void TooLowSizeLimitSavesNothingAndLeavesTheEarlierFile()
+        {
+            Settings.Default.ImageFolder = folder;
+            Settings.Default.ImagePrefix = "Same";
+            Settings.Default.UseImageCounter = false;
+            Settings.Default.ImageFormat = ".png";
+            Settings.Default.LimitImageSize = true;
+            Settings.Default.ImageSizeLimit = 1;
+            var random = new Random(1);
+            using (var image = new Bitmap(100, 100))
+            {
+                image.Save(Path.Combine(folder, "Same.jpg"), ImageFormat.Jpeg);
+                for (int i = 0; i < 10000; i++)
+                    image.SetPixel(i % 100, i / 100, Color.FromArgb(random.Next(256), random.Next(256), random.Next(256)));
+                Answer(Close);
+                container.Resolve<FileCaptureDestination>().Receive(new ProcessorContext { Preview = image, PropertyItems = new PropertyItem[0] });
+            }
+
+            Assert.Contains("size limit is too low", messages.Last());
+            Assert.Equal(new[] { Path.Combine(folder, "Same.jpg") }, Directory.GetFiles(folder));
+        }
+
+        [Fact]
         public void OptionsShowEveryPageAndSaveOnlyValidValues()
         {
             string[] tabs = null;

@@ -102,6 +102,8 @@ namespace Mars.quariVia.Core.Processing
 			catch (ArgumentOutOfRangeException)
 			{
 				messaging.Error(Resources.ImageSizeLimitTooLow);
+				tempFile.Dispose();
+				return false;
 			}
 
 			var converter = new ImageFormatConverter(destinationFormatInfo);
