@@ -24,6 +24,8 @@ namespace Mars.Common.Tools
             Binding binding = control.DataBindings[controlProperty.GetNameFor()];
             if (binding != null)
             {
+                // Mono's binding keeps its handlers on the control after the removal: it must not write to its item.
+                binding.DataSourceUpdateMode = DataSourceUpdateMode.Never;
                 control.DataBindings.Remove(binding);
             }
         }

@@ -14,6 +14,7 @@ using Mars.quariVia.Core;
 using Mars.quariVia.Core.CaptureDestinations;
 using Mars.quariVia.Core.Controls;
 using Mars.quariVia.Core.Options;
+using Mars.quariVia.Core.Options.Pages;
 using Mars.quariVia.Core.Processing;
 using Mars.quariVia.Core.Profiles;
 using Mars.quariVia.Core.Properties;
@@ -177,6 +178,25 @@ namespace quariVia.Tests.Core
             Answer(Close);
             container.Resolve<IUpdaterService>().CheckUpdate(false);
             Assert.Contains("99.0.0", messages.Last());
+        }
+
+        [Fact]
+        public void EachAddedExternalToolKeepsItsOwnValues()
+        {
+            Answer(form =>
+            {
+                var page = Controls<ExternalToolsOptionsPage>(form).Single();
+                Field<TabControl>(form, "tabControl").SelectedTab = (TabPage)page.Parent;
+                foreach (string title in new[] { "ToolA", "ToolB" })
+                {
+                    Field<Button>(page, "btnAdd").PerformClick();
+                    Field<TextBox>(page, "txtTitle").Text = title;
+                }
+                Field<Button>(form, "btnOK").PerformClick();
+            }, Close);
+            container.Resolve<IOptionsService>().Show();
+
+            Assert.Equal(new[] { "ToolA", "ToolB" }, container.Resolve<IExternalToolsService>().Tools.Select(tool => tool.Title));
         }
 
         #region Dialogs
