@@ -79,9 +79,10 @@ namespace Mars.quariVia.Core.Profiles
 			for (int i = 0; i < boxes.Length; i++)
 			{
 				boxes[i].Top = i * 26;
-				boxes[i].Validating += (s, e) => e.Cancel = !Check(errors, boxes[0], boxes.Any(box => box.Checked) ? null : "Choose at least one kind of settings.");
 			}
 			UserControl typesPage = CreatePage("Settings that the profile keeps:", boxes);
+			// Checked once for the page: Mono keeps the focus on a box whose own check failed.
+			typesPage.Validating += (s, e) => e.Cancel = !Check(errors, boxes[0], boxes.Any(box => box.Checked) ? null : "Choose at least one kind of settings.");
 
 			string name;
 			SettingsType[] types;
@@ -101,6 +102,8 @@ namespace Mars.quariVia.Core.Profiles
 				types = boxes.Where(box => box.Checked).Select(box => (SettingsType)box.Tag).ToArray();
 			}
 
+			// A name that differs only in letter case replaces that profile, not a second file beside it.
+			name = profiles.Profiles.FirstOrDefault(profile => string.Equals(profile, name, StringComparison.OrdinalIgnoreCase)) ?? name;
 			if (profiles.Profiles.Contains(name, StringComparer.OrdinalIgnoreCase)
 				&& !messaging.QuestionDialog(string.Format("The profile \"{0}\" already exists. Replace it?", name)))
 			{

@@ -199,6 +199,28 @@ namespace quariVia.Tests.Core
             Assert.Equal(new[] { "ToolA", "ToolB" }, container.Resolve<IExternalToolsService>().Tools.Select(tool => tool.Title));
         }
 
+        [Fact]
+        public void NewProfileWizardTakesTheTypesTickedAgainAndReplacesTheProfileOfTheNameInAnyCase()
+        {
+            CoreSettingsProvider.Init(new ModuleAppSettings[] { new CoreModuleAppSettings() });
+            if (Directory.Exists(CoreSettingsProvider.ProfilesDir))
+                Directory.Delete(CoreSettingsProvider.ProfilesDir, true);
+            container.Resolve<IProfilesService>().Create("Studio", new[] { SettingsType.User });
+            Answer(form =>
+            {
+                Controls<TextBox>(form).First().Text = "studio";
+                Field<Button>(form, "btnNext").PerformClick();
+                for (int i = 0; i < 2; i++)
+                {
+                    Controls<CheckBox>(form).ToList().ForEach(Click);
+                    Field<Button>(form, "btnFinish").PerformClick();
+                }
+            }, form => form.DialogResult = DialogResult.Yes);
+            container.Resolve<IProfilesUI>().NewProfile();
+
+            Assert.Equal(5, CoreSettingsProvider.GetProfiles().Single().Types.Length);
+        }
+
         #region Dialogs
 
         /// <summary>
@@ -233,6 +255,16 @@ namespace quariVia.Tests.Core
                 Controls<TextBox>(form).First().Text = text;
                 ((Button)form.AcceptButton).PerformClick();
             };
+        }
+
+        /// <summary>
+        /// Presses and releases the left mouse button on the control, as a user's click does.
+        /// </summary>
+        private static void Click(Control control)
+        {
+            var wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (int message in new[] { 0x201, 0x202 })
+                wndProc.Invoke(control, new object[] { Message.Create(control.Handle, message, (IntPtr)1, (IntPtr)0x00050005) });
         }
 
         private static void Close(Form form)
