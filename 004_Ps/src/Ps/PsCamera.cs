@@ -167,7 +167,9 @@ namespace Mars.quariVia.Ps
             theCamera.waitForRec();
 
             Log.Info("camera init: load params");
+            theCamera.Parameters.Loading = true;
             theCamera.loadParams();
+            theCamera.Parameters.Loading = false;
 
             try
             {

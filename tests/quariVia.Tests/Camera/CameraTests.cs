@@ -109,6 +109,24 @@ namespace quariVia.Tests.Camera
             Assert.Equal(CameraError.None, errors.Errors.Single());
         }
 
+        [Fact]
+        public void ReconnectingTheCameraLeavesTheAppliedProfileUnmodified()
+        {
+            CoreSettingsProvider.Init(new ModuleAppSettings[] { new PSModuleAppSettings() });
+            Connect();
+            Until(() => PsSettings.Default.CPFlashMode != "");
+            CoreSettingsProvider.SaveProfile("Camera", new[] { SettingsType.Roaming });
+            CoreSettingsProvider.ApplyProfile("Camera");
+            bool modified = false;
+            EventHandler onModified = (s, e) => modified = true;
+            ModuleAppSettings.LatestProfileModified += onModified;
+
+            controller.Stop();
+            Connect();
+            ModuleAppSettings.LatestProfileModified -= onModified;
+            Assert.False(modified);
+        }
+
         #region Helpers
 
         private Bitmap Connect()

@@ -382,6 +382,9 @@ namespace Mars.quariVia.Ps.Camera
 
 		#endregion
 
+		/// <summary>True while the camera's values are first read: they are no changes made by the camera.</summary>
+		public bool Loading { get; set; }
+
 		/// <summary>
 		/// Tells the subscribers that the parameters may have changed.
 		/// </summary>
@@ -417,7 +420,7 @@ namespace Mars.quariVia.Ps.Camera
 				changed = !EqualityComparer<T>.Default.Equals(field, value);
 				field = value;
 			}
-			if (changed)
+			if (changed && !Loading)
 			{
 				CameraVoidModification();
 			}
