@@ -14,6 +14,7 @@ using Mars.quariVia.Core;
 using Mars.quariVia.Core.CaptureDestinations;
 using Mars.quariVia.Core.Controls;
 using Mars.quariVia.Core.Options;
+using Mars.quariVia.Core.Options.Pages;
 using Mars.quariVia.Core.Processing;
 using Mars.quariVia.Core.Profiles;
 using Mars.quariVia.Core.Properties;
@@ -118,6 +119,29 @@ namespace quariVia.Tests.Core
         }
 
         [Fact]
+        public void TooLowSizeLimitSavesNothingAndLeavesTheEarlierFile()
+        {
+            Settings.Default.ImageFolder = folder;
+            Settings.Default.ImagePrefix = "Same";
+            Settings.Default.UseImageCounter = false;
+            Settings.Default.ImageFormat = ".png";
+            Settings.Default.LimitImageSize = true;
+            Settings.Default.ImageSizeLimit = 1;
+            var random = new Random(1);
+            using (var image = new Bitmap(100, 100))
+            {
+                image.Save(Path.Combine(folder, "Same.jpg"), ImageFormat.Jpeg);
+                for (int i = 0; i < 10000; i++)
+                    image.SetPixel(i % 100, i / 100, Color.FromArgb(random.Next(256), random.Next(256), random.Next(256)));
+                Answer(Close);
+                container.Resolve<FileCaptureDestination>().Receive(new ProcessorContext { Preview = image, PropertyItems = new PropertyItem[0] });
+            }
+
+            Assert.Contains("size limit is too low", messages.Last());
+            Assert.Equal(new[] { Path.Combine(folder, "Same.jpg") }, Directory.GetFiles(folder));
+        }
+
+        [Fact]
         public void OptionsShowEveryPageAndSaveOnlyValidValues()
         {
             string[] tabs = null;
@@ -156,6 +180,47 @@ namespace quariVia.Tests.Core
             Assert.Contains("99.0.0", messages.Last());
         }
 
+        [Fact]
+        public void EachAddedExternalToolKeepsItsOwnValues()
+        {
+            Answer(form =>
+            {
+                var page = Controls<ExternalToolsOptionsPage>(form).Single();
+                Field<TabControl>(form, "tabControl").SelectedTab = (TabPage)page.Parent;
+                foreach (string title in new[] { "ToolA", "ToolB" })
+                {
+                    Field<Button>(page, "btnAdd").PerformClick();
+                    Field<TextBox>(page, "txtTitle").Text = title;
+                }
+                Field<Button>(form, "btnOK").PerformClick();
+            }, Close);
+            container.Resolve<IOptionsService>().Show();
+
+            Assert.Equal(new[] { "ToolA", "ToolB" }, container.Resolve<IExternalToolsService>().Tools.Select(tool => tool.Title));
+        }
+
+        [Fact]
+        public void NewProfileWizardTakesTheTypesTickedAgainAndReplacesTheProfileOfTheNameInAnyCase()
+        {
+            CoreSettingsProvider.Init(new ModuleAppSettings[] { new CoreModuleAppSettings() });
+            if (Directory.Exists(CoreSettingsProvider.ProfilesDir))
+                Directory.Delete(CoreSettingsProvider.ProfilesDir, true);
+            container.Resolve<IProfilesService>().Create("Studio", new[] { SettingsType.User });
+            Answer(form =>
+            {
+                Controls<TextBox>(form).First().Text = "studio";
+                Field<Button>(form, "btnNext").PerformClick();
+                for (int i = 0; i < 2; i++)
+                {
+                    Controls<CheckBox>(form).ToList().ForEach(Click);
+                    Field<Button>(form, "btnFinish").PerformClick();
+                }
+            }, form => form.DialogResult = DialogResult.Yes);
+            container.Resolve<IProfilesUI>().NewProfile();
+
+            Assert.Equal(5, CoreSettingsProvider.GetProfiles().Single().Types.Length);
+        }
+
         #region Dialogs
 
         /// <summary>
@@ -190,6 +255,16 @@ namespace quariVia.Tests.Core
                 Controls<TextBox>(form).First().Text = text;
                 ((Button)form.AcceptButton).PerformClick();
             };
+        }
+
+        /// <summary>
+        /// Presses and releases the left mouse button on the control, as a user's click does.
+        /// </summary>
+        private static void Click(Control control)
+        {
+            var wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (int message in new[] { 0x201, 0x202 })
+                wndProc.Invoke(control, new object[] { Message.Create(control.Handle, message, (IntPtr)1, (IntPtr)0x00050005) });
         }
 
         private static void Close(Form form)
