@@ -137,6 +137,7 @@ namespace Mars.Common.Wizard
             buttonsPanel.Controls.Add(btnNext);
             buttonsPanel.Controls.Add(btnFinish);
             buttonsPanel.Controls.Add(btnCancel);
+            buttonsPanel.CausesValidation = false;
             buttonsPanel.Dock = DockStyle.Bottom;
             buttonsPanel.Name = "buttonsPanel";
             buttonsPanel.Size = new Size(504, 48);

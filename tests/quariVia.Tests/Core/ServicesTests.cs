@@ -221,6 +221,30 @@ namespace quariVia.Tests.Core
             Assert.Equal(5, CoreSettingsProvider.GetProfiles().Single().Types.Length);
         }
 
+        [Fact]
+        public void NewProfileWizardGoesBackAndCancelsAfterARefusedFinish()
+        {
+            bool back = false;
+            DialogResult result = DialogResult.None;
+            Answer(form =>
+            {
+                Controls<TextBox>(form).First().Text = "Studio";
+                Field<Button>(form, "btnNext").PerformClick();
+                Controls<CheckBox>(form).ToList().ForEach(Click);
+                Field<Button>(form, "btnFinish").PerformClick();
+                Click(Field<Button>(form, "btnBack"));
+                back = Controls<TextBox>(form).Any();
+                Controls<TextBox>(form).First().Text = "";
+                Click(Field<Button>(form, "btnCancel"));
+                result = form.DialogResult;
+                form.Close();
+            });
+            container.Resolve<IProfilesUI>().NewProfile();
+
+            Assert.True(back);
+            Assert.Equal(DialogResult.Cancel, result);
+        }
+
         #region Dialogs
 
         /// <summary>
