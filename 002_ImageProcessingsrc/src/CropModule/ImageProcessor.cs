@@ -9,6 +9,7 @@ using ImageProcessorModule.Properties;
 using Mars.Common.Tools;
 using MM=System.Math;
 using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
 
 
 namespace ImageProcessorModule {
@@ -71,7 +72,10 @@ namespace ImageProcessorModule {
             
             //use bitmap constructor because Image constructor leaves a locked file lock
             using (var bmp = new Bitmap(imageFileName))
+            {
+                imageFormat = bmp.RawFormat;
                 Initialize(bmp);
+            }
 
             PreserveTags();
         }
@@ -786,7 +790,7 @@ namespace ImageProcessorModule {
 
             File.Delete(imageName);
             using (var bitmap = new Bitmap(ProcessedImage.Bitmap))
-                bitmap.Save(imageName);
+                bitmap.Save(imageName, imageFormat);
 
             RestoreTags();
         }
@@ -815,6 +819,7 @@ namespace ImageProcessorModule {
 
         private Rectangle faceRectangle = Rectangle.Empty; //Rectangle with face in the original coordinates
         private readonly string imageName;
+        private readonly ImageFormat imageFormat;
         private readonly IImageProcessingAlgorithm processingAlgorithm; //algorithm to find face and recommend strict/semi manual/fully manual settings
         private readonly ImageMetadataContainer tagsContainer = new ImageMetadataContainer();
 

@@ -129,7 +129,7 @@ namespace ImageProcessorModule
                     }
                 }
 
-                using (var outStreamForWrite = new FileStream(fileName, FileMode.Open, FileAccess.Write, FileShare.None))
+                using (var outStreamForWrite = new FileStream(fileName, FileMode.Create, FileAccess.Write, FileShare.None))
                 {
                     bitmapDecoderMemory.Seek(0, SeekOrigin.Begin);
                     bitmapDecoderMemory.CopyTo(outStreamForWrite);

@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace Emgu.CV.UI
 {
     /// <summary>
-    /// A PictureBox that shows an IImage. It keeps its own copy of the image it is given, so the caller may dispose
-    /// or change its image afterwards.
+    /// A PictureBox that shows an IImage: it shows the image's own bitmap, so the image must stay alive (undisposed)
+    /// while it is shown.
     /// </summary>
     public class ImageBox : PictureBox
     {
@@ -28,30 +28,16 @@ namespace Emgu.CV.UI
             set { functionalMode = value; }
         }
 
-        /// <summary>The shown image: a copy of the one set (null clears the box).</summary>
+        /// <summary>The shown image, not a copy (null clears the box); the caller keeps it and disposes it.</summary>
         public new IImage Image
         {
             get { return image; }
             set
             {
-                IImage old = image;
-                image = value == null || IsDisposed ? null : (IImage)value.Clone();
+                image = value;
                 if (!IsDisposed)
                     base.Image = image == null ? null : image.Bitmap;
-                if (old != null)
-                    old.Dispose();
             }
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && image != null)
-            {
-                base.Image = null;
-                image.Dispose();
-                image = null;
-            }
-            base.Dispose(disposing);
         }
     }
 }

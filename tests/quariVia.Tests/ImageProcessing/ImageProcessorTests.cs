@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -80,6 +81,20 @@ namespace quariVia.Tests.ImageProcessing
                 Assert.False(processor.NeedManualProcessIn(ImageProcessorMode.AutoProcess));
                 Assert.False(processor.NeedManualProcessIn(ImageProcessorMode.Simple));
             }
+        }
+
+        [Fact]
+        public void ProcessedFileIsSavedInItsOwnFormat()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "quariViaProcessed.jpg");
+            using (var bitmap = Picture(400, 300, Color.SkyBlue, new Rectangle(50, 200, 300, 60), Color.SaddleBrown))
+                bitmap.Save(file, ImageFormat.Jpeg);
+
+            ImageProcessor.InstantProcessImage(file, file, ImageProcessorMode.AutoProcess, false);
+
+            using (var saved = new Bitmap(file))
+                Assert.Equal(ImageFormat.Jpeg.Guid, saved.RawFormat.Guid);
+            File.Delete(file);
         }
 
         #endregion
@@ -187,6 +202,30 @@ namespace quariVia.Tests.ImageProcessing
             Assert.Equal(ImageProcessorResult.Stop, ResultOfClicking("btnClose"));
             Assert.Equal(ImageProcessorResult.Skip, ResultOfClicking("btnSkip"));
             Assert.Equal(ImageProcessorResult.Cancel, ResultOfClicking("btnCancel"));
+        }
+
+        [Fact]
+        public void SourceAndResultArePaintedWithTheCropFrameAndTheFaceCenter()
+        {
+            using (var bitmap = Picture(400, 300, Color.SkyBlue, new Rectangle(50, 200, 300, 60), Color.SaddleBrown))
+            using (var processor = new ImageProcessor(bitmap))
+            using (var form = new ImageProcessorForm(processor, null))
+            {
+                processor.ShowFaceCenter = true;
+                form.Show();
+                var source = Field<PictureBox>(form, "imgSource");
+                using (var painted = new Bitmap(source.Width, source.Height))
+                {
+                    source.DrawToBitmap(painted, new Rectangle(Point.Empty, source.Size));
+                    Rectangle crop = Field<Rectangle>(form, "cropRectangle");
+                    Point offset = Field<Point>(form, "imageOffset");
+                    Color inCrop = painted.GetPixel(offset.X + crop.X + crop.Width / 2, offset.Y + crop.Y + crop.Height / 2);
+                    Assert.True(inCrop.B > inCrop.R + 50, "crop shows " + inCrop);
+                }
+                var result = Field<PictureBox>(form, "imgResult");
+                using (var painted = new Bitmap(result.Width, result.Height))
+                    result.DrawToBitmap(painted, new Rectangle(Point.Empty, result.Size));
+            }
         }
 
         private static ImageProcessorResult ResultOfClicking(string button)

@@ -332,8 +332,12 @@ namespace ImageProcessorModule
                     }
                 }
 
+                IImage shown = imgSource.Image;
                 imgSource.Image = clone;
-                clone.Dispose();
+                if (shown != image && shown != grayImage)
+                {
+                    shown.Dispose();
+                }
             }
             else
             {
