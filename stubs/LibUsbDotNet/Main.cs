@@ -63,11 +63,11 @@ namespace LibUsbDotNet.Main
 		}
 
 		/// <summary>
-		/// Opens the device; false when it is not plugged in.
+		/// Opens the device; false when it is not plugged in or another program holds it.
 		/// </summary>
 		public bool Open(out UsbDevice usbDevice)
 		{
-			usbDevice = IsAlive ? new LibUsbDevice(this) : null;
+			usbDevice = IsAlive && !SimulatedCamera.IsHeld ? new LibUsbDevice(this) : null;
 			return usbDevice != null;
 		}
 	}

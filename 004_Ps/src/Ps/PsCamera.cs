@@ -532,7 +532,7 @@ namespace Mars.quariVia.Ps
 
             Action<Thread> softKillThread = (thread) =>
             {
-                if (System.Threading.Thread.CurrentThread.ManagedThreadId != thread.ManagedThreadId)
+                if (thread.IsAlive && System.Threading.Thread.CurrentThread.ManagedThreadId != thread.ManagedThreadId)
                 {
                     if (!thread.Join(5000))
                     {

@@ -23,6 +23,7 @@ namespace LibUsbDotNet.Simulation
 			@"\\?\usb#vid_04a9&pid_3041#sim00a1400#{a5dcbf10-6530-11d2-901f-00c04fb951ed}");
 		private static readonly PtpEngine engine = new PtpEngine();
 		private static bool plugged = true;
+		private static bool held;
 		private static int connection;
 
 		#region Test hooks
@@ -33,6 +34,15 @@ namespace LibUsbDotNet.Simulation
 		public static bool IsPlugged
 		{
 			get { lock (sync) return plugged; }
+		}
+
+		/// <summary>
+		/// Whether another program holds the camera: it stays on the bus, but opening it fails.
+		/// </summary>
+		public static bool IsHeld
+		{
+			get { lock (sync) return held; }
+			set { lock (sync) held = value; }
 		}
 
 		/// <summary>

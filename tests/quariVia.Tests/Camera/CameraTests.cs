@@ -55,6 +55,7 @@ namespace quariVia.Tests.Camera
         {
             var cameras = container.Resolve<ICameraList>().Get();
             Assert.Equal(CameraType.A1400, ((CameraInfo)cameras.Single()).CameraType);
+            new PsCamera((CameraInfo)cameras.Single()).Dispose();
 
             Bitmap frame = Connect();
             Assert.Equal(new Size(640, 480), frame.Size);
@@ -107,6 +108,21 @@ namespace quariVia.Tests.Camera
             SimulatedCamera.Unplug();
             disconnected.Wait();
             Assert.Equal(CameraError.None, errors.Errors.Single());
+
+            try
+            {
+                SimulatedCamera.IsHeld = true;
+                SimulatedCamera.Plug();
+            }
+            finally
+            {
+                SimulatedCamera.IsHeld = false;
+            }
+            var cameras = container.Resolve<ICameraList>();
+            Assert.Empty(cameras.Get());
+            SimulatedCamera.Unplug();
+            SimulatedCamera.Plug();
+            Assert.Single(cameras.Get());
         }
 
         [Fact]

@@ -38,7 +38,14 @@ namespace Mars.quariVia.Ps
 		
 		void deviceNotifier_OnDeviceNotify(object sender, DeviceNotifyEventArgs e)
 		{
-			Update();
+			try
+			{
+				Update();
+			}
+			catch (Exception)
+			{
+				// Logged by Update; the next notification tries again.
+			}
 		}
 
 		private void Update()

@@ -1202,8 +1202,9 @@ namespace Mars.quariVia.Ps.Camera
             int height = (int)(VS.bitmap_height * pic_size_factor);
 
             var resized = new Bitmap(width, height, newBitmap.PixelFormat);
-            var g = Graphics.FromImage(resized);
-            g.DrawImage(newBitmap, 0, 0, resized.Width, resized.Height);
+            using (var g = Graphics.FromImage(resized))
+                g.DrawImage(newBitmap, 0, 0, resized.Width, resized.Height);
+            newBitmap.Dispose();
 
             return resized;
         }
