@@ -55,6 +55,16 @@ namespace quariVia.Tests.Cli
         [Fact]
         public void TheConsoleApplicationSavesOneShotUnderTheSaveAsNameAndStopsTheCamera()
         {
+            string twain = Path.Combine(AppInfo.TempDir, "twain");
+            File.Delete(twain);
+            using (IContainer container = Build("/Twain", "/SaveAs=" + shot))
+            {
+                var parameters = container.Resolve<ICommandLineService<Mars.quariVia.Core.Cli.CommandLineParameters>>().Parameters;
+                container.Resolve<ConsoleApplication>().Run(parameters);
+            }
+            Assert.True(File.Exists(twain));
+            Assert.False(File.Exists(shot));
+
             using (IContainer container = Build("/SaveAs=" + shot))
             {
                 var parameters = container.Resolve<ICommandLineService<Mars.quariVia.Core.Cli.CommandLineParameters>>().Parameters;

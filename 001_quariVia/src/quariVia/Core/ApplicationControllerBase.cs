@@ -198,6 +198,7 @@ namespace Mars.quariVia.Core
                 using (var clonedStream = new MemoryStream())
                 {
                     fileStream.CopyTo(clonedStream);
+                    clonedStream.Position = 0;
 
                     using (var img = Image.FromStream(clonedStream))
                     {

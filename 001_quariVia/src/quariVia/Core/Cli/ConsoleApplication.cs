@@ -76,6 +76,7 @@ namespace Mars.quariVia.Core.Cli
         public void Run(CommandLineParameters parameters)
         {
             this.parameters = parameters;
+            IsTwainMode = parameters.Twain;
             ApplySettings();
             StartApplication();
         }
