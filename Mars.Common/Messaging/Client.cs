@@ -52,7 +52,7 @@ namespace Mars.Common.Messaging
             using (var pipe = Connect())
             {
                 MessageSerializer.Write(pipe, request);
-                return (TResp)MessageSerializer.Read(pipe);
+                return (TResp)MessageSerializer.Read(pipe, new[] { typeof(TResp) });
             }
         }
 

@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Web.Script.Serialization;
 
@@ -7,6 +10,7 @@ namespace Mars.Common.Messaging
     /// <summary>
     /// Writes messages to a pipe as length-prefixed JSON that names the type of every object,
     /// so internal classes and derived types in base-typed properties come back as they were sent.
+    /// A reader builds only the message types it expects and the types their properties declare (or types derived from them).
     /// </summary>
     internal static class MessageSerializer
     {
@@ -19,11 +23,44 @@ namespace Mars.Common.Messaging
         }
 
         /// <exception cref="EndOfStreamException">The other side closed the pipe without sending a message.</exception>
-        public static object Read(Stream pipe)
+        /// <exception cref="InvalidOperationException">The message names a type that is not expected.</exception>
+        public static object Read(Stream pipe, IEnumerable<Type> expectedTypes)
         {
-            var serializer = new JavaScriptSerializer(new SimpleTypeResolver());
+            var serializer = new JavaScriptSerializer(new ExpectedTypeResolver(expectedTypes));
             var reader = new BinaryReader(pipe, Encoding.UTF8, true);
             return serializer.DeserializeObject(reader.ReadString());
+        }
+
+        private class ExpectedTypeResolver : SimpleTypeResolver
+        {
+            private readonly List<Type> declaredTypes = new List<Type>();
+
+            public ExpectedTypeResolver(IEnumerable<Type> expectedTypes)
+            {
+                foreach (Type type in expectedTypes)
+                {
+                    Declare(type);
+                }
+            }
+
+            public override Type ResolveType(string id)
+            {
+                Type type = base.ResolveType(id);
+                return type != null && declaredTypes.Any(declared => declared.IsAssignableFrom(type)) ? type : null;
+            }
+
+            private void Declare(Type type)
+            {
+                if (type == typeof(object) || declaredTypes.Contains(type))
+                {
+                    return;
+                }
+                declaredTypes.Add(type);
+                foreach (var property in type.GetProperties())
+                {
+                    Declare(property.PropertyType);
+                }
+            }
         }
     }
 }

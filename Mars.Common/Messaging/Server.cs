@@ -35,7 +35,24 @@ namespace Mars.Common.Messaging
 
         public void RegisterMessageHandler<TReq, TResp>(Func<TReq, TResp> handler)
         {
-            handlers[typeof(TReq)] = (request, replyPipe) => MessageSerializer.Write(replyPipe, handler((TReq)request));
+            handlers[typeof(TReq)] = (request, replyPipe) =>
+            {
+                MessageSerializer.Write(replyPipe, handler((TReq)request));
+                WaitForPipeDrain();
+            };
+        }
+
+        private void WaitForPipeDrain()
+        {
+            try
+            {
+                // Windows drops what the client has not read when the listener disconnects
+                pipe.WaitForPipeDrain();
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // Unix: the socket keeps the reply for the client
+            }
         }
 
         #endregion
@@ -100,7 +117,7 @@ namespace Mars.Common.Messaging
 
         private void Receive()
         {
-            object message = MessageSerializer.Read(pipe);
+            object message = MessageSerializer.Read(pipe, handlers.Keys);
             Action<object, Stream> handler;
             if (handlers.TryGetValue(message.GetType(), out handler))
             {

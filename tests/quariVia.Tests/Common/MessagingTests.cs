@@ -25,6 +25,7 @@ namespace quariVia.Tests.Common
             {
                 Assert.True(client.IsServerRunning());
                 client.Send(new CommandLineMessage { CmdLine = new CliParameters { Profile = "Studio", SaveAs = "x.jpg" } });
+                client.Send(new Unexpected());
                 Assert.True(client.SendAndReceive<IsCliRequest, IsCliResponse>(new IsCliRequest()).IsCli);
             }
             finally
@@ -36,7 +37,18 @@ namespace quariVia.Tests.Common
             var cmdLine = Assert.IsType<CliParameters>(received.CmdLine);
             Assert.Equal("Studio", cmdLine.Profile);
             Assert.Equal("x.jpg", cmdLine.SaveAs);
+            Assert.Equal(1, Unexpected.Built); // the server builds only the types that it handles
             Assert.False(client.IsServerRunning());
+        }
+
+        public class Unexpected
+        {
+            public static int Built;
+
+            public Unexpected()
+            {
+                Built++;
+            }
         }
 
         [Fact]
