@@ -98,14 +98,32 @@ namespace quariVia.Tests.Gui
         [Fact]
         public void CameraSettingsFormSetsTheCamerasWhiteBalance()
         {
-            ((MenuItemAdapter)presenter.GetType().GetField("miCameraSettings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(presenter)).GetToolStripItem().PerformClick();
-            Until(() => Application.OpenForms.OfType<CameraSettingsForm>().Any());
-            var settings = Application.OpenForms.OfType<CameraSettingsForm>().Single();
+            Func<CameraSettingsForm> open = () =>
+            {
+                ((MenuItemAdapter)presenter.GetType().GetField("miCameraSettings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(presenter)).GetToolStripItem().PerformClick();
+                Until(() => Application.OpenForms.OfType<CameraSettingsForm>().Any());
+                return Application.OpenForms.OfType<CameraSettingsForm>().Single();
+            };
+            var settings = open();
             Until(() => Field<ComboBox>(settings, "cbWhiteBalance").Items.Contains("Cloudy"));
 
             Field<ComboBox>(settings, "cbWhiteBalance").SelectedItem = "Cloudy";
 
             Until(() => SimulatedCamera.Property(271) == 2);
+
+            // closed, the form no longer hears the camera's changes
+            settings.Close();
+            Assert.Null(Field<object>(settings, "camera"));
+            Controller.Zoom = 10;
+            Until(() => SimulatedCamera.Zoom == 10);
+            Controller.Zoom = 20;
+            Until(() => SimulatedCamera.Zoom == 20);
+
+            // without a camera, the form takes no input
+            settings = open();
+            SimulatedCamera.Unplug();
+            Until(() => Field<object>(settings, "camera") == null);
+            Field<ComboBox>(settings, "cbWhiteBalance").SelectedIndex = 0;
         }
 
         [Fact]

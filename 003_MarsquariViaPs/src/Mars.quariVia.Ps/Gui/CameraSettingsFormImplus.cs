@@ -37,6 +37,7 @@ namespace Mars.quariVia.Ps.Gui
             }
 
             this.camera = camera;
+            isAcceptUserInput = false;
 
             if (this.camera != null)
             {
@@ -284,6 +285,12 @@ namespace Mars.quariVia.Ps.Gui
             else
                return base.ProcessCmdKey(ref msg, keyData);
 		}
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            SetCamera(null);
+            base.OnFormClosed(e);
+        }
 		
         void cbFlashComp_SelectedIndexChanged(object sender, System.EventArgs e)
         {

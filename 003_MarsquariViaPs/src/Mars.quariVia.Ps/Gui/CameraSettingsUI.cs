@@ -67,6 +67,7 @@ namespace Mars.quariVia.Ps.Gui
                       .Subscribe(e => FormClosed(e.EventArgs));
             
             Observable.FromEventPattern(form, "Disposed")
+                      .Take(1)
                       .Subscribe(_ => FormDisposed());
 
             form.Location = Settings.Default.CameraControlsLocation;

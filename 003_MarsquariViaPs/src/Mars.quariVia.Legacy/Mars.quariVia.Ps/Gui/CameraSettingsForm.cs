@@ -37,6 +37,7 @@ namespace Mars.quariVia.Ps.Gui
       }
 
       this.camera = camera;
+      isAcceptUserInput = false;
 
       if (this.camera != null)
       {
@@ -445,6 +446,12 @@ namespace Mars.quariVia.Ps.Gui
         return true;
 
       return base.ProcessCmdKey(ref msg, keyData);
+    }
+
+    protected override void OnFormClosed(FormClosedEventArgs e)
+    {
+      SetCamera(null);
+      base.OnFormClosed(e);
     }
   }
 }
