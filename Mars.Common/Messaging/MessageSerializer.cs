@@ -46,7 +46,11 @@ namespace Mars.Common.Messaging
             public override Type ResolveType(string id)
             {
                 Type type = base.ResolveType(id);
-                return type != null && declaredTypes.Any(declared => declared.IsAssignableFrom(type)) ? type : null;
+                if (type == null || !declaredTypes.Any(declared => declared.IsAssignableFrom(type)))
+                {
+                    throw new InvalidOperationException("The message names a type that is not expected: " + id);
+                }
+                return type;
             }
 
             private void Declare(Type type)
