@@ -101,8 +101,8 @@ namespace Mars.quariVia.Core
             Log.InfoFormat("Started");
             Log.InfoFormat("Product: {0} v{1}, exe version {2}", AppInfo.ProductName, AppInfo.Version, System.Reflection.Assembly.GetEntryAssembly().GetName().Version);
 
-            string bit = Environment.Is64BitOperatingSystem ? "x64" : "x32";
-            Log.InfoFormat("OS: {0} - {1}", Environment.OSVersion, bit);
+            string arch = Environment.Is64BitOperatingSystem ? "x64" : "x32";
+            Log.InfoFormat("OS: {0} - {1}", Environment.OSVersion, arch);
 
             Log.InfoFormat("Locale: {0} ({1})", AppInfo.SystemUICulture.EnglishName, AppInfo.SystemUICulture);
         }
@@ -118,8 +118,8 @@ namespace Mars.quariVia.Core
             {
                 using (RegistryKey key = AppInfo.OpenAppRegKey())
                 {
-                    var res = key != null ? key.GetValue("Language") as string : null;
-                    id = !String.IsNullOrWhiteSpace(res) ? res : "en";
+                    var registryLanguage = key != null ? key.GetValue("Language") as string : null;
+                    id = !String.IsNullOrWhiteSpace(registryLanguage) ? registryLanguage : "en";
                 }
             }
 

@@ -45,7 +45,7 @@ namespace Mars.quariVia.Core.Cli
 			if (IsAlreadyRunning())
 			{
 				string message;
-				if (IsMasterIsCli())
+				if (IsMasterCli())
 				{
 					message = string.Format("{0} CLI is already running. Exiting.", AppInfo.ProductName);
 					Log.Error(message);
@@ -201,7 +201,7 @@ namespace Mars.quariVia.Core.Cli
 			return messenger.Value.IsSecondaryInstance();
 		}
 
-		private bool IsMasterIsCli()
+		private bool IsMasterCli()
 		{
 			return messenger.Value.RequestIsCli();
 		}

@@ -112,15 +112,15 @@ namespace Mars.quariVia.Core.Cli
 
 		private string NormalizePath(string s)
 		{
-			var s1 = NormalizeTrailingSeparator(s);
+			var normalized = NormalizeTrailingSeparator(s);
 			try
 			{
-				if (s1.StartsWith("shell:///"))
+				if (normalized.StartsWith("shell:///"))
 				{
-					return s1;
+					return normalized;
 				}
 
-				return System.IO.Path.GetFullPath(s1);
+				return System.IO.Path.GetFullPath(normalized);
 			}
 			catch (ArgumentException)
 			{

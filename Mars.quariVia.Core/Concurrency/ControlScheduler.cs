@@ -63,7 +63,7 @@ namespace Mars.quariVia.Core.Concurrency
 			}
 
 			var d = new SingleAssignmentDisposable();
-			var cancel = new Action(
+			var run = new Action(
 				() =>
 					{
 						if (!d.IsDisposed)
@@ -74,11 +74,11 @@ namespace Mars.quariVia.Core.Concurrency
 
 			if (control.IsHandleCreated && control.InvokeRequired)
 			{
-				control.BeginInvoke(cancel);
+				control.BeginInvoke(run);
 			}
 			else
 			{
-				cancel();
+				run();
 			}
 			return d;
 		}
@@ -105,12 +105,12 @@ namespace Mars.quariVia.Core.Concurrency
 			DateTimeOffset fireAt = Now + dueTime;
 
 			var func = new Func<IScheduler, TState, IDisposable>(
-				(scheduler1, state1) =>
+				(scheduler, innerState) =>
 					{
 						int msecs = (int) Scheduler.Normalize(fireAt - Now).TotalMilliseconds;
 						if (msecs == 0)
 						{
-							return action(scheduler1, state1);
+							return action(scheduler, innerState);
 						}
 
 						var md = new MultipleAssignmentDisposable();
@@ -118,13 +118,13 @@ namespace Mars.quariVia.Core.Concurrency
 						timer.Tick +=
 							(sender, args) =>
 								{
-									Timer timer2 = timer;
-									if (timer2 != null)
+									Timer currentTimer = timer;
+									if (currentTimer != null)
 									{
-										timer2.Enabled = false;
+										currentTimer.Enabled = false;
 									}
 									timer = null;
-									md.Disposable = action(scheduler1, state1);
+									md.Disposable = action(scheduler, innerState);
 								};
 						timer.Interval = msecs;
 						timer.Enabled = true;
@@ -132,10 +132,10 @@ namespace Mars.quariVia.Core.Concurrency
 						md.Disposable = Disposable.Create(
 							() =>
 								{
-									Timer timer2 = timer;
-									if (timer2 != null)
+									Timer currentTimer = timer;
+									if (currentTimer != null)
 									{
-										timer2.Enabled = false;
+										currentTimer.Enabled = false;
 									}
 									timer = null;
 								});

@@ -63,15 +63,15 @@ namespace Mars.quariVia.Core.Controls
 			llblSales.LinkArea = new LinkArea(0, 0);
 
 			var httpRegex = new Regex(@"(?<http>http://\S*)((\s+)|$)");
-			foreach (Match _match in httpRegex.Matches(text))
+			foreach (Match match in httpRegex.Matches(text))
 			{
-				Group httpGroup = _match.Groups["http"];
+				Group httpGroup = match.Groups["http"];
 				llblSales.Links.Add(httpGroup.Index, httpGroup.Length, httpGroup.Value);
 			}
 			var emRegex = new Regex(@"((\s+)|^)(?<em>\S*@\S*)((\s+)|$)");
-			foreach (Match _match in emRegex.Matches(text))
+			foreach (Match match in emRegex.Matches(text))
 			{
-				Group emGroup = _match.Groups["em"];
+				Group emGroup = match.Groups["em"];
 				llblSales.Links.Add(emGroup.Index, emGroup.Length, "mailto:" + emGroup.Value);
 			}
 		}

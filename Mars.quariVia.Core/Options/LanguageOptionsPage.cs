@@ -24,8 +24,8 @@ namespace Mars.quariVia.Core.Options {
         }
 
         public void SaveToSettings() {
-            var nl = (Languages.Language)listLanguages.SelectedItem;
-            Properties.Settings.Default.Language = nl.Id;
+            var language = (Languages.Language)listLanguages.SelectedItem;
+            Properties.Settings.Default.Language = language.Id;
         }
 
         public void Reset() { }
@@ -34,8 +34,8 @@ namespace Mars.quariVia.Core.Options {
 
         public string ApplyAfterRestartText {
             get {
-                var nl = (Languages.Language)listLanguages.SelectedItem;
-                return nl.Id == Properties.Settings.Default.Language ? string.Empty : Core.Properties.Resources.Options_LanguageSelected;
+                var language = (Languages.Language)listLanguages.SelectedItem;
+                return language.Id == Properties.Settings.Default.Language ? string.Empty : Core.Properties.Resources.Options_LanguageSelected;
             }
         }
     }

@@ -91,15 +91,15 @@ namespace Mars.quariVia.Core.Processing
 			if (codec == null)
 				return string.Empty;
 
-			string[] encoders = codec.FilenameExtension.Split(';');
-			if (encoders.Length == 0)
+			string[] extensions = codec.FilenameExtension.Split(';');
+			if (extensions.Length == 0)
 				return string.Empty;
 
-			string encoder = encoders[0].ToLowerInvariant();
-			if (encoder.StartsWith("*"))
-				encoder = encoder.Remove(0, 1);
+			string extension = extensions[0].ToLowerInvariant();
+			if (extension.StartsWith("*"))
+				extension = extension.Remove(0, 1);
 
-			return encoder;
+			return extension;
 		}
 
 		internal static string GetNewFileName(string filePathName, bool overwrite)

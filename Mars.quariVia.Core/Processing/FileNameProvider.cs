@@ -33,12 +33,12 @@ namespace Mars.quariVia.Core.Processing
 		protected virtual bool GetFileNameCore(out string fullFileName)
 		{
 			string fileName = FileNameGenerator.Generate(destinationFormatInfo.ImageFormat);
-			string text = Settings.Default.ImageFolder;
-			if (string.IsNullOrEmpty(text))
+			string folder = Settings.Default.ImageFolder;
+			if (string.IsNullOrEmpty(folder))
 			{
-				text = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+				folder = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
 			}
-			fullFileName = Path.Combine(text, fileName);
+			fullFileName = Path.Combine(folder, fileName);
 			fullFileName = FileNameGenerator.GetNewFileName(fullFileName, Settings.Default.OverwriteExistingImage);
 			if (Settings.Default.AskBeforeSave && !AskForFilePath(ref fullFileName))
 			{
@@ -55,21 +55,21 @@ namespace Mars.quariVia.Core.Processing
 			string localFileName = fullFileName;
 			Func<bool> func = () =>
 				{
-					string text = "*" + destinationFormatInfo.Extension;
+					string filter = "*" + destinationFormatInfo.Extension;
 					using (var saveFileDialog = new SaveFileDialog())
 					{
 						saveFileDialog.InitialDirectory = dir;
 						saveFileDialog.FileName = fileName;
 						saveFileDialog.OverwritePrompt = true;
 						saveFileDialog.CheckPathExists = true;
-						saveFileDialog.DefaultExt = text.Remove(0, 2);
-						saveFileDialog.Filter = text + "|" + text;
-						var showDialog = saveFileDialog.ShowDialog() == DialogResult.OK;
-						if (showDialog)
+						saveFileDialog.DefaultExt = filter.Remove(0, 2);
+						saveFileDialog.Filter = filter + "|" + filter;
+						var confirmed = saveFileDialog.ShowDialog() == DialogResult.OK;
+						if (confirmed)
 						{
 							localFileName = saveFileDialog.FileName;
 						}
-						return showDialog;
+						return confirmed;
 					}
 				};
 			bool result = Observable.First(Observable.Start(func, uiScheduler));

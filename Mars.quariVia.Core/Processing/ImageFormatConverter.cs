@@ -65,8 +65,8 @@ namespace Mars.quariVia.Core.Processing
 
 		private static ImageFormatInfo GetFormatInfo(string extension)
 		{
-			var fmt = formats.Exists(x => x.Match(extension));
-			if (!fmt)
+			var supported = formats.Exists(x => x.Match(extension));
+			if (!supported)
 				throw new ApplicationException(string.Format("Image format is not supported: {0}", extension));
 			return formats.Find(x => x.Match(extension));
 		}

@@ -113,21 +113,21 @@ namespace Mars.quariVia.Core.Processing
 
 		private static IImageCompressionStrategy GetCompressionStrategy()
 		{
-			IImageCompressionStrategy bottomThreshold;
+			IImageCompressionStrategy strategy;
 			if (Settings.Default.LimitImageSize)
 			{
 				int imageSizeLimit = Settings.Default.ImageSizeLimit * 1024;
-				bottomThreshold = new AdaptiveImageCompressionStrategy(
+				strategy = new AdaptiveImageCompressionStrategy(
 					Settings.Default.MaxImageCompression,
 					Settings.Default.ImageCompression,
 					imageSizeLimit);
 			}
 			else
 			{
-				bottomThreshold = new ConstImageCompressionStrategy(
+				strategy = new ConstImageCompressionStrategy(
 					Settings.Default.ImageCompression);
 			}
-			return bottomThreshold;
+			return strategy;
 		}
 	}
 }

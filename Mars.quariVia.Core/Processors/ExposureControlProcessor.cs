@@ -15,16 +15,16 @@ namespace Mars.quariVia.Core.Processors
 		public override void Process(ProcessorContext context)
 		{
 			var primary = context.Preview;
-			var img = new Image<Hls, byte>(primary);
-			Image<Gray, byte> subimage = img[1];
+			var hls = new Image<Hls, byte>(primary);
+			Image<Gray, byte> lightness = hls[1];
 			Gray min = new Gray(minLightness - 1.0f);
 			Gray max = new Gray(maxLightness - 1.0f);
-			Image<Gray, Byte> lowImages = subimage.ThresholdBinaryInv(min, new Gray(255.0f));
-			Image<Gray, Byte> highImages = subimage.ThresholdBinary(max, new Gray(255.0f));
+			Image<Gray, Byte> underExposed = lightness.ThresholdBinaryInv(min, new Gray(255.0f));
+			Image<Gray, Byte> overExposed = lightness.ThresholdBinary(max, new Gray(255.0f));
 
 			Image<Bgr, Byte> bgr = new Image<Bgr, Byte>(primary);
-			bgr.SetValue(new Bgr(underExpositionColor), lowImages);
-			bgr.SetValue(new Bgr(overExpositionColor), highImages);
+			bgr.SetValue(new Bgr(underExpositionColor), underExposed);
+			bgr.SetValue(new Bgr(overExpositionColor), overExposed);
 			context.Preview = bgr.Bitmap;
 		}
 	}

@@ -14,7 +14,7 @@ namespace Mars.quariVia.Core.Processors
 		private readonly Pen yellowPen = new Pen(Brushes.Yellow, 1.0f);
 		private readonly Pen greenPen = new Pen(Brushes.Green, 2.0f);
 		private readonly Pen redPen = new Pen(Brushes.Red, 2.0f);
-		private readonly Rectangle by20Rect = new Rectangle(20, 20, 4, 4);
+		private readonly Rectangle noFaceMark = new Rectangle(20, 20, 4, 4);
 		private readonly Point zeroPoint = new Point(0, 0);
 
 		public bool ShowFaceFrame { get; set; }
@@ -46,16 +46,16 @@ namespace Mars.quariVia.Core.Processors
 				{
 					imageGraphics.DrawImage(image, zeroPoint);
 					if (ShowFaceFrame)
-						imageGraphics.DrawRectangle(yellowPen, by20Rect);
+						imageGraphics.DrawRectangle(yellowPen, noFaceMark);
 					return;
 				}
 				Rectangle cropRect = rects.Crop;
 				var cropFrameRect = new Rectangle(cropRect.X - CropPenWidth, cropRect.Y - CropPenWidth, cropRect.Width + CropPenWidth * 2, cropRect.Height + CropPenWidth * 2);
-				using (Bitmap bm = image.Clone(cropRect, image.PixelFormat))
+				using (Bitmap colorCrop = image.Clone(cropRect, image.PixelFormat))
 				using (var processed = new Image<Gray, byte>(image))
 				{
 					imageGraphics.DrawImage(processed.Bitmap, zeroPoint);
-					imageGraphics.DrawImage(bm, cropRect);
+					imageGraphics.DrawImage(colorCrop, cropRect);
 				}
 				imageGraphics.DrawImage(image, cropFrameRect, cropFrameRect, GraphicsUnit.Pixel);
 				if (ShowFaceFrame)

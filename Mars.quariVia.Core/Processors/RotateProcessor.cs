@@ -54,21 +54,21 @@ namespace Mars.quariVia.Core.Processors
 				Monitor.Enter(SyncRoot, ref lockTaken);
 				if (rotation == Rotation.None)
 					return;
-				RotateFlipType rft = RotateFlipType.RotateNoneFlipNone;
+				RotateFlipType rotateFlipType = RotateFlipType.RotateNoneFlipNone;
 				switch (rotation)
 				{
 					case Rotation.Rotate90:
-						rft = RotateFlipType.Rotate90FlipNone;
+						rotateFlipType = RotateFlipType.Rotate90FlipNone;
 						break;
 					case Rotation.Rotate180:
-						rft = RotateFlipType.Rotate180FlipNone;
+						rotateFlipType = RotateFlipType.Rotate180FlipNone;
 						break;
 					case Rotation.Rotate270:
-						rft = RotateFlipType.Rotate270FlipNone;
+						rotateFlipType = RotateFlipType.Rotate270FlipNone;
 						break;
 				}
-				context.Source.RotateFlip(rft);
-				context.Preview.RotateFlip(rft);
+				context.Source.RotateFlip(rotateFlipType);
+				context.Preview.RotateFlip(rotateFlipType);
 			}
 			finally
 			{
@@ -94,14 +94,14 @@ namespace Mars.quariVia.Core.Processors
 
 		private void RotateImage(RotationDirection direction)
 		{
-			var sink = Rotation.None;
+			var newRotation = Rotation.None;
 			switch (direction)
 			{
 				case RotationDirection.Left:
-					sink = (Rotation)(((int)rotation - 1 + RotationsCount) % RotationsCount);
+					newRotation = (Rotation)(((int)rotation - 1 + RotationsCount) % RotationsCount);
 					break;
 				case RotationDirection.Right:
-					sink = (Rotation)(((int)rotation + 1) % RotationsCount);
+					newRotation = (Rotation)(((int)rotation + 1) % RotationsCount);
 					break;
 			}
 
@@ -109,7 +109,7 @@ namespace Mars.quariVia.Core.Processors
 			try
 			{
 				Monitor.Enter(SyncRoot, ref lockTaken);
-				rotation = sink;
+				rotation = newRotation;
 			}
 			finally
 			{

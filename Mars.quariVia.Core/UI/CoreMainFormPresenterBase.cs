@@ -250,8 +250,8 @@ namespace Mars.quariVia.Core.UI
 			isAutoCaptureMode = true;
 			imageSourceConnector = ImageSourceConnectorFactory(isAutoCaptureMode, source);
 
-			string s = source.IsNullOrEmpty() ? "current source" : source;
-			Log.InfoFormat("Automatically capturing from {0}", s);
+			string sourceName = source.IsNullOrEmpty() ? "current source" : source;
+			Log.InfoFormat("Automatically capturing from {0}", sourceName);
 		}
 
 		public void Shutdown()
@@ -615,8 +615,8 @@ namespace Mars.quariVia.Core.UI
 
 		protected void StoreWindowProperties()
 		{
-			MainFormSettings mainFromSettings = new MainFormSettings(mainForm);
-			mainFromSettings.StoreWindowProperties();
+			MainFormSettings mainFormSettings = new MainFormSettings(mainForm);
+			mainFormSettings.StoreWindowProperties();
 		}
 
 		protected void ShowProcessingSettings()
@@ -754,7 +754,7 @@ namespace Mars.quariVia.Core.UI
 			ImageProcessor.LockedMode = value;
 		}
 
-		protected void ToggleBlockOnExit()
+		protected void ToggleLockOnExit()
 		{
 			AuthService.ToggleLockOnExit();
 		}

@@ -22,7 +22,7 @@ namespace Mars.quariVia.Core.UI
         private ToolStripStatusLabel shotSizeStatusLabel;
         private ToolStripStatusLabel previewSizeStatusLabel;
         private ToolStripStatusLabel previewScaleStatusLabel;
-        private ToolStripStatusLabel previewRateStatusLabel;
+        private ToolStripStatusLabel batteryLevelStatusLabel;
         private Panel mainPanel;
         private Panel rightPanel;
         private MenuStrip mainMenu;
@@ -62,7 +62,7 @@ namespace Mars.quariVia.Core.UI
 
         public ToolStripItem BatteryLevelStatus
         {
-            get { return previewRateStatusLabel; }
+            get { return batteryLevelStatusLabel; }
         }
 
         public void UpdateStatus(string status)
@@ -149,7 +149,7 @@ namespace Mars.quariVia.Core.UI
             shotSizeStatusLabel = new ToolStripStatusLabel();
             previewSizeStatusLabel = new ToolStripStatusLabel();
             previewScaleStatusLabel = new ToolStripStatusLabel();
-            previewRateStatusLabel = new ToolStripStatusLabel();
+            batteryLevelStatusLabel = new ToolStripStatusLabel();
             mainPanel = new Panel();
             rightPanel = new Panel();
             mainMenu = new MenuStrip();
@@ -164,7 +164,7 @@ namespace Mars.quariVia.Core.UI
             statusStrip.AutoSize = false;
             statusStrip.BackColor = SystemColors.Control;
             statusStrip.BackgroundImageLayout = ImageLayout.Stretch;
-            statusStrip.Items.AddRange(new ToolStripItem[] { statusLabel, shotSizeStatusLabel, previewSizeStatusLabel, previewScaleStatusLabel, previewRateStatusLabel });
+            statusStrip.Items.AddRange(new ToolStripItem[] { statusLabel, shotSizeStatusLabel, previewSizeStatusLabel, previewScaleStatusLabel, batteryLevelStatusLabel });
             statusStrip.Location = new Point(0, 526);
             statusStrip.Name = "statusStrip";
             statusStrip.ShowItemToolTips = true;
@@ -209,14 +209,14 @@ namespace Mars.quariVia.Core.UI
             previewScaleStatusLabel.Name = "previewScaleStatusLabel";
             previewScaleStatusLabel.Size = new Size(97, 32);
             // 
-            // previewRateStatusLabel
+            // batteryLevelStatusLabel
             // 
-            previewRateStatusLabel.AutoSize = true;
-            previewRateStatusLabel.BackColor = Color.Transparent;
-            previewRateStatusLabel.BorderSides = ToolStripStatusLabelBorderSides.Left;
-            previewRateStatusLabel.ForeColor = SystemColors.ControlText;
-            previewRateStatusLabel.Name = "previewRateStatusLabel";
-            previewRateStatusLabel.Size = new Size(48, 32);
+            batteryLevelStatusLabel.AutoSize = true;
+            batteryLevelStatusLabel.BackColor = Color.Transparent;
+            batteryLevelStatusLabel.BorderSides = ToolStripStatusLabelBorderSides.Left;
+            batteryLevelStatusLabel.ForeColor = SystemColors.ControlText;
+            batteryLevelStatusLabel.Name = "batteryLevelStatusLabel";
+            batteryLevelStatusLabel.Size = new Size(48, 32);
             // 
             // mainPanel
             // 

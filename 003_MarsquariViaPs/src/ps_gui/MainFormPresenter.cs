@@ -116,7 +116,7 @@ namespace Mars.quariVia.Ps.Gui
 			miExternalTools.Items.Add(new MenuItemAdapter(""));
 			miAdminLockSettings = Item(CoreResources.Main_BlockParameters, (s, e) => ToggleLockedMode());
 			miAdminPassword = Item("Administrator &password...", (s, e) => ChangePassword());
-			miLockOnExit = Item("&Lock on exit", (s, e) => ToggleBlockOnExit());
+			miLockOnExit = Item("&Lock on exit", (s, e) => ToggleLockOnExit());
 
 			miWindowMode = Item("&Window mode", (s, e) => SetCompactMode(false));
 			miCompactMode = Item("&Compact mode", (s, e) => SetCompactMode(true));
