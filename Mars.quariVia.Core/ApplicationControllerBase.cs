@@ -13,7 +13,6 @@ using Mars.quariVia.Core.Profiles;
 using Mars.quariVia.Core.Properties;
 using Mars.quariVia.Core.Protection;
 using Mars.quariVia.Core.Services;
-using Worker = Mars.quariVia.Core.Processing.Worker;
 
 namespace Mars.quariVia.Core
 {
@@ -135,9 +134,9 @@ namespace Mars.quariVia.Core
             exposureControlProcessor.IsEnabled = enable;
         }
 
-        private void WorkerNextFrame(Bitmap previewframe)
+        private void WorkerNextFrame(Bitmap previewFrame)
         {
-            OnNextPreviewFrame((Bitmap)previewframe.Clone());
+            OnNextPreviewFrame((Bitmap)previewFrame.Clone());
         }
 
         protected void OnNextPreviewFrame(Bitmap frame)
@@ -259,7 +258,7 @@ namespace Mars.quariVia.Core
                 var settings = BackgroundCorrection.Properties.Settings.Default;
 
                 backgroundCorrectionProcessor.IsEnabled = settings.Enabled;
-                backgroundCorrectionProcessor.CorrectionMode = (BackgroundCorrectionMode)settings.Mode;
+                backgroundCorrectionProcessor.CorrectionMode = settings.Mode;
                 backgroundCorrectionProcessor.CorrectionPreset = CorrectionPreset.FindByName(settings.Preset);
 
                 if (settings.ProcessPreview)

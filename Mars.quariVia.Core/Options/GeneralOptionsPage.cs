@@ -34,8 +34,7 @@ namespace Mars.quariVia.Core.Options {
             cbUpdatesPeriod.ValueMember = "EnumParameter";
             int index = -1;
             for (int i = 0; i < cbUpdatesPeriod.Items.Count; i++) {
-                object o = cbUpdatesPeriod.Items[i];
-                EnumItem<UpdatePeriod> item = o as EnumItem<UpdatePeriod>;
+                EnumItem<UpdatePeriod> item = cbUpdatesPeriod.Items[i] as EnumItem<UpdatePeriod>;
                 if (null == item || item.EnumParameter != Mars.Common.Properties.Settings.Default.UpdatePeriod)
                     continue;
 

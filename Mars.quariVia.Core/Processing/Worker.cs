@@ -78,12 +78,12 @@ namespace Mars.quariVia.Core.Processing
                     lastResult.Preview.Dispose();
                 }
 
-                var f = (Bitmap)frame.Clone();
+                var copy = (Bitmap)frame.Clone();
 
                 lastResult = new ProcessorContext
                     {
-                        Source = f,
-                        Preview = (Bitmap) f.Clone()
+                        Source = copy,
+                        Preview = (Bitmap) copy.Clone()
                     };
 
                 ApplyProcessors(lastResult, ProcessorMode.Preview);
@@ -112,22 +112,18 @@ namespace Mars.quariVia.Core.Processing
 
             if (processingEnabled)
             {
-                Action action = null;
-
                 using (var imageProcessor = new ImageProcessor(context.Preview) {Mode = mode})
                 {
                     if (imageProcessor.NeedManualProcess())
                     {
-                        if (action == null)
-                            action = () =>
+                        uiScheduler.ScheduleAndWait(() =>
                             {
-                                using (ImageProcessorForm f = imageProcessorFormFactory(imageProcessor))
+                                using (ImageProcessorForm form = imageProcessorFormFactory(imageProcessor))
                                 {
-                                    f.SetAsDefaultPressed += IpFormSetAsDefaultPressed;
-                                    f.ShowDialog();
+                                    form.SetAsDefaultPressed += IpFormSetAsDefaultPressed;
+                                    form.ShowDialog();
                                 }
-                            };
-                        uiScheduler.ScheduleAndWait(action);
+                            });
 
                         if (imageProcessor.ProcessingResult != ImageProcessorResult.Continue)
                             return imageProcessor.ProcessingResult == ImageProcessorResult.Stop

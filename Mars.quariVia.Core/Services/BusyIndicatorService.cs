@@ -39,8 +39,7 @@ namespace Mars.quariVia.Core.Services
 			scheduler.Schedule(indicator.Show);
 			Scheduler.TaskPool.Schedule(Application.DoEvents);
 
-			IDisposable disposable = new Disposable(() => scheduler.Schedule(indicator.Close));
-			return disposable;
+			return new Disposable(() => scheduler.Schedule(indicator.Close));
 		}
 
 		private class BusyIndicator<TForm> where TForm : Form, new()

@@ -7,7 +7,7 @@ using Mars.Common.Tools;
 using Mars.quariVia.Core.Properties;
 using Mars.quariVia.Core.UI;
 using Mars.Common.Logging;
-using ImageProcessingMode = ImageProcessorModule.ImageProcessorMode;
+using ImageProcessorModule;
 
 namespace Mars.quariVia.Core.Tlc
 {
@@ -27,7 +27,7 @@ namespace Mars.quariVia.Core.Tlc
 		/// </summary>
 		public void Show()
 		{
-			captureCompletedSubsciption = cameraHandler.Value.CaptureCompleted.Subscribe(_ => CaptureCompleted());
+			captureCompletedSubscription = cameraHandler.Value.CaptureCompleted.Subscribe(_ => CaptureCompleted());
 
 			RememberSettings();
 			ChangeSettings();
@@ -63,7 +63,7 @@ namespace Mars.quariVia.Core.Tlc
 			Settings.Default.HideToTray = false;
 			Settings.Default.OverwriteExistingImage = true;
 
-			Settings.Default.ProcessingWindowMode = (int)ImageProcessingMode.AutoProcess;
+			Settings.Default.ProcessingWindowMode = (int)ImageProcessorMode.AutoProcess;
 		}
 
 		private void RestoreSettings()
@@ -87,7 +87,7 @@ namespace Mars.quariVia.Core.Tlc
 			}
 
 			RestoreSettings();
-			captureCompletedSubsciption.Dispose();
+			captureCompletedSubscription.Dispose();
 		}
 
 		private void StartClicked(object sender, EventArgs e)
@@ -240,7 +240,7 @@ namespace Mars.quariVia.Core.Tlc
 		private int imageProcessingMode;
 
 		private string cameraName;
-		private IDisposable captureCompletedSubsciption;
+		private IDisposable captureCompletedSubscription;
 
 		#endregion
 	}

@@ -1,8 +1,6 @@
 using System;
 using Mars.Common.Logging;
 
-using SystemEvent = System.Threading.EventWaitHandle;
-
 namespace Mars.quariVia.Core.Messaging.Twain
 {
     internal class TwainMessenger : SignalListenerBase
@@ -22,26 +20,26 @@ namespace Mars.quariVia.Core.Messaging.Twain
 
         #endregion
 
-        private EventHandler TwainStartEvent = (s, e) => { };
-        private EventHandler TwainEndEvent = (s, e) => { };
-        private EventHandler UnexpectedTwainEndEvent = (s, e) => { };
+        private EventHandler twainStart = (s, e) => { };
+        private EventHandler twainEnd = (s, e) => { };
+        private EventHandler unexpectedTwainEnd = (s, e) => { };
 
         public event EventHandler TwainStart
         {
-            add { TwainStartEvent = (EventHandler)Delegate.Combine(TwainStartEvent, value); }
-            remove { TwainStartEvent = (EventHandler)Delegate.Remove(TwainStartEvent, value); }
+            add { twainStart += value; }
+            remove { twainStart -= value; }
         }
 
         public event EventHandler TwainEnd
         {
-            add { TwainEndEvent = (EventHandler) Delegate.Combine(TwainEndEvent, value); }
-            remove { TwainEndEvent = (EventHandler) Delegate.Remove(TwainEndEvent, value); }
+            add { twainEnd += value; }
+            remove { twainEnd -= value; }
         }
 
         public event EventHandler UnexpectedTwainEnd
         {
-            add => UnexpectedTwainEndEvent = (EventHandler)Delegate.Combine(UnexpectedTwainEndEvent, value);
-            remove => UnexpectedTwainEndEvent = (EventHandler)Delegate.Remove(UnexpectedTwainEndEvent, value);
+            add { unexpectedTwainEnd += value; }
+            remove { unexpectedTwainEnd -= value; }
         }
 
         public TwainState State { get; private set; }
@@ -85,15 +83,15 @@ namespace Mars.quariVia.Core.Messaging.Twain
 
         private void OnTwainEnd()
         {
-            if (State == TwainState.Transfered || State == TwainState.Default) TwainEndEvent(this, EventArgs.Empty);
-            else UnexpectedTwainEndEvent(this, EventArgs.Empty);
+            if (State == TwainState.Transfered || State == TwainState.Default) twainEnd(this, EventArgs.Empty);
+            else unexpectedTwainEnd(this, EventArgs.Empty);
 
             State = TwainState.Default;
         }
 
         private void OnTwainStart()
         {
-            TwainStartEvent(this, EventArgs.Empty);
+            twainStart(this, EventArgs.Empty);
             State = TwainState.Started;
         }
     }
