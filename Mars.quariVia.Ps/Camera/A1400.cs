@@ -1,5 +1,4 @@
 using System;
-using System;
 using System.Runtime.InteropServices;
 using Mars.Common.Logging;
 using LibUsbDotNet;
