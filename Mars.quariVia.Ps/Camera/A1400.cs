@@ -1,6 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 using Mars.Common.Logging;
+using Mars.quariVia.Ps.Camera.Sys;
+using Mars.quariVia.Ps.Camera.Sys.Const;
 using LibUsbDotNet;
 using LibUsbDotNet.Info;
 
@@ -138,9 +140,9 @@ namespace Mars.quariVia.Ps.Camera
                         
             Log.DebugFormat("A1400 setParam: {0}, {1}", id, val);
             IntPtr ptr3 = Marshal.AllocHGlobal(20);	
-            UInt32[] prop1 = new UInt32[3] {0x82, param_id, (UInt32) val};
+            UInt32[] prop1 = new UInt32[3] {(uint)PSmCmd.SetProp, param_id, (UInt32) val};
             ushort ret2;	
-            int res = PtpAction(PtpMessage.GetDevParam, 0x9999, prop1, (uint)prop1.Length, null, 0, out ret2, ptr3, IntPtr.Zero, 0);
+            int res = PtpAction((int)PtpActionType.NODATA, (ushort)PTPOpCode.AKCMD, prop1, (uint)prop1.Length, null, 0, out ret2, ptr3, IntPtr.Zero, 0);
             Marshal.FreeHGlobal(ptr3);
             if (res == 0)
                 throw new CamException(string.Format("setParam failed: code - {0}", ret2));
