@@ -165,7 +165,7 @@ namespace Mars.quariVia.Ps.Camera
             IntPtr data = Marshal.AllocHGlobal(20);
             IntPtr dataPtr = Marshal.AllocHGlobal(256);
 
-            int retval = PtpAction(1, (ushort)PTPOpCode.GetStorageIDs, null, 0, null, 0, out PTPRespCode, data, dataPtr, 256);
+            int retval = PtpAction((int)PtpActionType.GETDATA, (ushort)PTPOpCode.GetStorageIDs, null, 0, null, 0, out PTPRespCode, data, dataPtr, 256);
             Marshal.FreeHGlobal(data);
             int[] outIntsS = new int[2];
             Marshal.Copy(dataPtr, outIntsS, 0, 2);
@@ -191,7 +191,7 @@ namespace Mars.quariVia.Ps.Camera
 
             UInt32[] parameters = { Handle, 0, 0 };
 
-            int retval = PtpAction(1, (ushort)PTPOpCode.GetObjectHandles, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, data1, 20480);
+            int retval = PtpAction((int)PtpActionType.GETDATA, (ushort)PTPOpCode.GetObjectHandles, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, data1, 20480);
             Log.Debug("GetObjectHandles: after transaction");
 
             Marshal.FreeHGlobal(data);
@@ -243,7 +243,7 @@ namespace Mars.quariVia.Ps.Camera
             IntPtr data1 = Marshal.AllocHGlobal(512 * 1024);
             UInt32[] parameters = { objHandle };
 
-            int retval = PtpAction(1, (ushort)PTPOpCode.GetObjectInfo, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, data1, 512 * 1024);
+            int retval = PtpAction((int)PtpActionType.GETDATA, (ushort)PTPOpCode.GetObjectInfo, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, data1, 512 * 1024);
 
             Marshal.FreeHGlobal(data);
 
@@ -299,7 +299,7 @@ namespace Mars.quariVia.Ps.Camera
             UInt32[] parameters = { fileInfo.handle };
 
             Log.Debug("downloadAndRemoveLatestFile: Download action");
-            int retval = PtpAction(1, (ushort)PTPOpCode.GetObject, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, data1, (uint)bytes);
+            int retval = PtpAction((int)PtpActionType.GETDATA, (ushort)PTPOpCode.GetObject, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, data1, (uint)bytes);
 
             Marshal.FreeHGlobal(data);
 
@@ -351,7 +351,7 @@ namespace Mars.quariVia.Ps.Camera
 
             UInt32[] parameters = { handle, 0 };
 
-            int retval = PtpAction(2, (ushort)PTPOpCode.DeleteObject, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, IntPtr.Zero, 0);
+            int retval = PtpAction((int)PtpActionType.NODATA, (ushort)PTPOpCode.DeleteObject, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, IntPtr.Zero, 0);
 
             Marshal.FreeHGlobal(data);
 
@@ -432,9 +432,9 @@ namespace Mars.quariVia.Ps.Camera
             isZoomFinished = false;
 
             IntPtr respParam = Marshal.AllocHGlobal(20);
-            UInt32[] parameters = { 132, pos };
+            UInt32[] parameters = { (uint)PSmCmd.SetZoom, pos };
             UInt16 respCode;
-            int retval = PtpAction(2, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out respCode, respParam, IntPtr.Zero, 0);
+            int retval = PtpAction((int)PtpActionType.NODATA, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out respCode, respParam, IntPtr.Zero, 0);
             Marshal.FreeHGlobal(respParam);
 
             if (retval == 0)
@@ -540,9 +540,9 @@ namespace Mars.quariVia.Ps.Camera
             }
 
             IntPtr respParam = Marshal.AllocHGlobal(20);
-            UInt32[] parameters = { 130, propID, (UInt32)propVal };
+            UInt32[] parameters = { (uint)PSmCmd.SetProp, propID, (UInt32)propVal };
             UInt16 respCode;
-            int retval = PtpAction(2, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out respCode, respParam, IntPtr.Zero, 0);
+            int retval = PtpAction((int)PtpActionType.NODATA, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out respCode, respParam, IntPtr.Zero, 0);
             Marshal.FreeHGlobal(respParam);
 
             if (retval == 0)
@@ -679,8 +679,8 @@ namespace Mars.quariVia.Ps.Camera
             {
                 UInt16 PTPRespCode;
                 IntPtr respParam = Marshal.AllocHGlobal(20);
-                UInt32[] parameters = { 130, param_id, val };
-                int retval = PtpAction(2, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, respParam, IntPtr.Zero, 0);
+                UInt32[] parameters = { (uint)PSmCmd.SetProp, param_id, val };
+                int retval = PtpAction((int)PtpActionType.NODATA, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, respParam, IntPtr.Zero, 0);
                 Marshal.FreeHGlobal(respParam);
                 if (retval == 0)
                 {
@@ -729,7 +729,7 @@ namespace Mars.quariVia.Ps.Camera
 
             UInt32[] parameters = { (uint)cmd };
 
-            int retval = PtpAction(1, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, (uint)bufferLen);
+            int retval = PtpAction((int)PtpActionType.GETDATA, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, (uint)bufferLen);
 
             Marshal.FreeHGlobal(data);
 
@@ -763,7 +763,7 @@ namespace Mars.quariVia.Ps.Camera
 
             UInt32[] parameters = { (uint)cmd };
 
-            int retval = PtpAction(1, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, (uint)bufferLen);
+            int retval = PtpAction((int)PtpActionType.GETDATA, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, (uint)bufferLen);
 
             Marshal.FreeHGlobal(data);
 
@@ -787,9 +787,9 @@ namespace Mars.quariVia.Ps.Camera
             int bufferLen = 256;
             IntPtr buffer = Marshal.AllocHGlobal(bufferLen);
 
-            UInt32[] parameters = { 149 };
+            UInt32[] parameters = { (uint)PSmCmd.GetEvents };
 
-            int retval = PtpAction(1, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, (uint)bufferLen);
+            int retval = PtpAction((int)PtpActionType.GETDATA, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, (uint)bufferLen);
 
             Marshal.FreeHGlobal(data);
 
@@ -900,7 +900,7 @@ namespace Mars.quariVia.Ps.Camera
 
             UInt32[] parameters = { (uint)cmd };
 
-            int retval = PtpAction(2, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, IntPtr.Zero, 0);
+            int retval = PtpAction((int)PtpActionType.NODATA, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, IntPtr.Zero, 0);
             pars = new int[5];
             Marshal.Copy(data, pars, 0, 5);
             Marshal.FreeHGlobal(data);
@@ -921,7 +921,7 @@ namespace Mars.quariVia.Ps.Camera
 
             UInt32[] parameters = { (uint)PSmCmd.PTP_PSM_GetProp, propId, 1 };
 
-            int retval = PtpAction(1, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, (uint)bufferLen);
+            int retval = PtpAction((int)PtpActionType.GETDATA, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, (uint)bufferLen);
 
             Marshal.FreeHGlobal(data);
 
@@ -947,7 +947,7 @@ namespace Mars.quariVia.Ps.Camera
 
             UInt32[] parameters = { propId };
 
-            int retval = PtpAction(1, (ushort)PTPOpCode.GetDevicePropValue, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, (uint)bufferLen);
+            int retval = PtpAction((int)PtpActionType.GETDATA, (ushort)PTPOpCode.GetDevicePropValue, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, (uint)bufferLen);
             Marshal.FreeHGlobal(data);
 
             int[] outInts = new int[1];
@@ -1028,7 +1028,7 @@ namespace Mars.quariVia.Ps.Camera
 
             UInt32[] parameters = { camLogObj.handle };
             Log.Debug("getCamLogLU: PTP_OC_GetObject");
-            int retval = PtpAction(1, (ushort)PTPOpCode.GetObject, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, data1, (uint)bytes);
+            int retval = PtpAction((int)PtpActionType.GETDATA, (ushort)PTPOpCode.GetObject, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, data1, (uint)bytes);
 
             Marshal.FreeHGlobal(data);
 
@@ -1086,7 +1086,7 @@ namespace Mars.quariVia.Ps.Camera
 
             UInt32[] parameters = { (uint)PSmCmd.GetLiveImageSettings };
 
-            int retval = PtpAction(1, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, (uint)bufferLen);
+            int retval = PtpAction((int)PtpActionType.GETDATA, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, (uint)bufferLen);
             VideoSettings vs = (VideoSettings)Marshal.PtrToStructure(buffer, typeof(VideoSettings));
 
             Marshal.FreeHGlobal(data);
@@ -1125,8 +1125,8 @@ namespace Mars.quariVia.Ps.Camera
             UInt32 bufferLenMax = bufferLen + 256;
             IntPtr buffer = Marshal.AllocHGlobal((int)bufferLenMax);
 
-            UInt32[] parameters = { 1, 0, bufferLen };
-            int retval = PtpAction(1, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, bufferLenMax);
+            UInt32[] parameters = { (uint)PSmCmd.GetLiveImage, 0, bufferLen };
+            int retval = PtpAction((int)PtpActionType.GETDATA, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, buffer, bufferLenMax);
             Marshal.FreeHGlobal(data);
 
             byte[] outInts = new byte[bufferLen];
