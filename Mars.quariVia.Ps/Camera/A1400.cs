@@ -139,13 +139,13 @@ namespace Mars.quariVia.Ps.Camera
             }  	                    
                         
             Log.DebugFormat("A1400 setParam: {0}, {1}", id, val);
-            IntPtr ptr3 = Marshal.AllocHGlobal(20);	
-            UInt32[] prop1 = new UInt32[3] {(uint)PSmCmd.SetProp, param_id, (UInt32) val};
-            ushort ret2;	
-            int res = PtpAction((int)PtpActionType.NODATA, (ushort)PTPOpCode.AKCMD, prop1, (uint)prop1.Length, null, 0, out ret2, ptr3, IntPtr.Zero, 0);
-            Marshal.FreeHGlobal(ptr3);
+            IntPtr respParam = Marshal.AllocHGlobal(20);	
+            UInt32[] parameters = new UInt32[3] {(uint)PSmCmd.SetProp, param_id, (UInt32) val};
+            ushort respCode;	
+            int res = PtpAction((int)PtpActionType.NODATA, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out respCode, respParam, IntPtr.Zero, 0);
+            Marshal.FreeHGlobal(respParam);
             if (res == 0)
-                throw new CamException(string.Format("setParam failed: code - {0}", ret2));
+                throw new CamException(string.Format("setParam failed: code - {0}", respCode));
         }
     }
 }

@@ -151,14 +151,14 @@ namespace Mars.quariVia.Ps.Camera
         
         private void SetPropCase(uint param_id, int val)
         {
-            ushort ret2;
-            IntPtr ptr3 = Marshal.AllocHGlobal(20);	
-            UInt32[] prop1 = new UInt32[3] {(uint)PSmCmd.SetProp, param_id, (UInt32) val};
+            ushort respCode;
+            IntPtr respParam = Marshal.AllocHGlobal(20);	
+            UInt32[] parameters = new UInt32[3] {(uint)PSmCmd.SetProp, param_id, (UInt32) val};
 
-            int res = PtpAction((int)PtpActionType.NODATA, (ushort)PTPOpCode.AKCMD, prop1, (uint)prop1.Length, null, 0, out ret2, ptr3, IntPtr.Zero, 0);
-            Marshal.FreeHGlobal(ptr3);
+            int res = PtpAction((int)PtpActionType.NODATA, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out respCode, respParam, IntPtr.Zero, 0);
+            Marshal.FreeHGlobal(respParam);
             if (res == 0)
-                throw new CamException(string.Format("setParam failed: code - {0}", ret2));
+                throw new CamException(string.Format("setParam failed: code - {0}", respCode));
         }
         
         #region Zoom
