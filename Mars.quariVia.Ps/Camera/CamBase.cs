@@ -230,8 +230,7 @@ namespace Mars.quariVia.Ps.Camera
             {
                 tmp[i] = Marshal.ReadByte(data, offset + 1 + i * 2);
             }
-            string tmp1 = System.Text.Encoding.ASCII.GetString(tmp);
-            return tmp1.Trim('\0');
+            return System.Text.Encoding.ASCII.GetString(tmp).Trim('\0');
         }
 
         protected FileInfo GetObjectInfo(UInt32 objHandle)
@@ -973,7 +972,7 @@ namespace Mars.quariVia.Ps.Camera
 
                 while (DateTime.Now < d)
                 {
-                    Thread.Sleep(batteryLevelEMALen);
+                    Thread.Sleep(50);
                 }
             }
         }
@@ -1179,7 +1178,7 @@ namespace Mars.quariVia.Ps.Camera
             int p = 0;
             for (int y = 0; y < VS.live_image_height; y++)
             {
-                byte* row = (byte*)bmp_ptr + y * bData.Stride;
+                byte* row = bmp_ptr + y * bData.Stride;
 
                 for (int x = 0; x < VS.live_image_buffer_width; x += 4)
                 {
