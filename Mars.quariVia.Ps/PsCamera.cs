@@ -147,7 +147,7 @@ namespace Mars.quariVia.Ps
 
             Log.InfoFormat("ps module version: {0}", theCamera.CamPSmVersion);
             var modVerString = theCamera.CamPSmVersion.Split(' ').First().Split('.');
-            var deb =
+            var firstDifference =
                 modVerString.Zip(minRequiredPsModuleVer, (s, p) =>
                 {
                     var curVer = int.Parse(s);
@@ -155,7 +155,7 @@ namespace Mars.quariVia.Ps
                 }).SkipWhile(cvtv => cvtv.cv == cvtv.pv)
                 .FirstOrDefault();
 
-            if (deb != null && !deb.hig)
+            if (firstDifference != null && !firstDifference.hig)
             {
                 Log.Error("Old ps module version");
                 CameraError = CameraError.OldPSModule;

@@ -187,9 +187,9 @@ namespace Mars.quariVia.Ps.Camera
             IntPtr data = Marshal.AllocHGlobal(20);
             IntPtr data1 = Marshal.AllocHGlobal(20480);
 
-            var Handle = GetStorageIds();
+            var storageId = GetStorageIds();
 
-            UInt32[] parameters = { Handle, 0, 0 };
+            UInt32[] parameters = { storageId, 0, 0 };
 
             int retval = PtpAction((int)PtpActionType.GETDATA, (ushort)PTPOpCode.GetObjectHandles, parameters, (uint)parameters.Length, null, 0, out PTPRespCode, data, data1, 20480);
             Log.Debug("GetObjectHandles: after transaction");
