@@ -1,28 +1,29 @@
 using System;
-using System;
 using System.Runtime.InteropServices;
 using Mars.Common.Logging;
+using Mars.quariVia.Ps.Camera.Sys;
+using Mars.quariVia.Ps.Camera.Sys.Const;
 using LibUsbDotNet;
 using LibUsbDotNet.Info;
 
 namespace Mars.quariVia.Ps.Camera
 {
-    class A4000 : CamBase
+    class A1400 : CamBase
     {
         private const int flashModeNum       = 143;
         private const int focusingZoneNum    = 6;
-        private const int imageQualityNum    = 57;
+        private const int imageQualityNum    = 167;
         private const int isoSpeedNum        = 149;
         private const int meteringTypeNum    = 157;
-        private const int resolutionNum      = 222;
-        private const int whiteBalanceNum    = 272;
-        private const int redEyeCorrNum      = 220;
-        private const int redEyeLampNum      = 217;
+        private const int resolutionNum      = 221;
+        private const int whiteBalanceNum    = 271;
+        private const int redEyeCorrNum      = 219;
+        private const int redEyeLampNum      = 216;
         private const int shootingModeNum    = 49;
 
-         public A4000(CameraInfo info, ParametersData pd) : base(info, pd) {}
+        public A1400(CameraInfo info, ParametersData pd) : base(info, pd) {}
 
-       public static ParametersData InitLocParams()
+        public static ParametersData InitLocParams()
         {
             var locParamsData = new ParametersData();
             locParamsData.MeteringTypeList.AddParameter("Evaluative", 0);
@@ -43,7 +44,14 @@ namespace Mars.quariVia.Ps.Camera
             locParamsData.WhiteBalanceList.AddParameter("Fluorescent H", 5);
             locParamsData.WhiteBalanceList.AddParameter("Custom", 7);
             locParamsData.ISOSpeedList.AddParameter("Auto", 0);
+            locParamsData.ISOSpeedList.AddParameter("ISO 100", 100);
+            locParamsData.ISOSpeedList.AddParameter("ISO 200", 200);
+            locParamsData.ISOSpeedList.AddParameter("ISO 400", 400);
+            locParamsData.ISOSpeedList.AddParameter("ISO 800", 800);
+            locParamsData.ISOSpeedList.AddParameter("ISO 1600", 1600);
             locParamsData.FocusingZoneList.AddParameter("Auto", 0);
+            locParamsData.FocusingZoneList.AddParameter("Macro", 1);
+            locParamsData.FocusingZoneList.AddParameter("Infinity", 3);
             locParamsData.FlashModeList.AddParameter("Auto", 0);
             locParamsData.FlashModeList.AddParameter("On", 1);
             locParamsData.FlashModeList.AddParameter("Off", 2);
@@ -55,7 +63,7 @@ namespace Mars.quariVia.Ps.Camera
             locParamsData.FlashPowerList.AddParameter("Low", 1);
             locParamsData.FlashPowerList.AddParameter("Medium", 2);
             locParamsData.FlashPowerList.AddParameter("High", 3);
-            locParamsData.MaxZoom = 126;
+            locParamsData.MaxZoom = 63;
             return locParamsData;
         }
 
@@ -88,7 +96,6 @@ namespace Mars.quariVia.Ps.Camera
             switch (v)
             {
                 case 0x00008000: val = ParametersData.ShootingMode.AUTO; break;
-                case 0x00008238: val = ParametersData.ShootingMode.AUTO; break;
                 case 0x00008004: val = ParametersData.ShootingMode.PROGRAM; break;
                 default: val = ParametersData.ShootingMode.UNKNOWN; break;
             }
@@ -129,16 +136,16 @@ namespace Mars.quariVia.Ps.Camera
                 case ParametersData.ParametersId.RedEyeLamp_id: 
                     param_id = redEyeLampNum; val = Parameters.RedEyeLamp_Camera; break;
                    default: break;
-            }  	  
+            }  	                    
                         
-            Log.DebugFormat("a4000 setParam: {0}, {1}", id, val);
-            IntPtr ptr3 = Marshal.AllocHGlobal(20);	
-            UInt32[] prop1 = new UInt32[3] {0x82, param_id, (UInt32) val};
-            ushort ret2;	
-            int res = PtpAction(PtpMessage.GetDevParam, 0x9999, prop1, (uint)prop1.Length, null, 0, out ret2, ptr3, IntPtr.Zero, 0);
-            Marshal.FreeHGlobal(ptr3);
+            Log.DebugFormat("A1400 setParam: {0}, {1}", id, val);
+            IntPtr respParam = Marshal.AllocHGlobal(20);	
+            UInt32[] parameters = new UInt32[3] {(uint)PSmCmd.SetProp, param_id, (UInt32) val};
+            ushort respCode;	
+            int res = PtpAction((int)PtpActionType.NODATA, (ushort)PTPOpCode.AKCMD, parameters, (uint)parameters.Length, null, 0, out respCode, respParam, IntPtr.Zero, 0);
+            Marshal.FreeHGlobal(respParam);
             if (res == 0)
-                throw new CamException(string.Format("setParam failed: code - {0}", ret2));
+                throw new CamException(string.Format("setParam failed: code - {0}", respCode));
         }
     }
 }
