@@ -223,30 +223,30 @@ namespace Mars.quariVia.Ps.Gui
         }
       }
 
-      bool tvEnabled = camera.ParametersData.ShootingMode_Gui ==
+      bool avEnabled = camera.ParametersData.ShootingMode_Gui ==
         ParametersData.ShootingMode.AV ||
         camera.ParametersData.ShootingMode_Gui ==
         ParametersData.ShootingMode.MANUAL;
 
-      bool avEnabled = camera.ParametersData.ShootingMode_Gui ==
+      bool tvEnabled = camera.ParametersData.ShootingMode_Gui ==
         ParametersData.ShootingMode.TV ||
         camera.ParametersData.ShootingMode_Gui ==
         ParametersData.ShootingMode.MANUAL;
 
-      cbAv.Enabled = tvEnabled;
+      cbAv.Enabled = avEnabled;
 
       try
       {
-        cbAv.SelectedItem = (tvEnabled ?
+        cbAv.SelectedItem = (avEnabled ?
           (object)camera.ParametersData.Av_Gui : null);
       }
       catch {}
 
-      cbTv.Enabled = avEnabled;
+      cbTv.Enabled = tvEnabled;
 
       try
       {
-        cbTv.SelectedItem = (avEnabled ?
+        cbTv.SelectedItem = (tvEnabled ?
           (object)camera.ParametersData.Tv_Gui : null);
       }
       catch {}
