@@ -238,7 +238,7 @@ namespace Mars.quariVia.Ps.Gui
       try
       {
         cbAv.SelectedItem = (avEnabled ?
-          (object)camera.ParametersData.Av_Gui : null);
+          camera.ParametersData.Av_Gui : null);
       }
       catch {}
 
@@ -247,7 +247,7 @@ namespace Mars.quariVia.Ps.Gui
       try
       {
         cbTv.SelectedItem = (tvEnabled ?
-          (object)camera.ParametersData.Tv_Gui : null);
+          camera.ParametersData.Tv_Gui : null);
       }
       catch {}
 
