@@ -223,31 +223,31 @@ namespace Mars.quariVia.Ps.Gui
         }
       }
 
-      bool tvEnabled = camera.ParametersData.ShootingMode_Gui ==
+      bool avEnabled = camera.ParametersData.ShootingMode_Gui ==
         ParametersData.ShootingMode.AV ||
         camera.ParametersData.ShootingMode_Gui ==
         ParametersData.ShootingMode.MANUAL;
 
-      bool avEnabled = camera.ParametersData.ShootingMode_Gui ==
+      bool tvEnabled = camera.ParametersData.ShootingMode_Gui ==
         ParametersData.ShootingMode.TV ||
         camera.ParametersData.ShootingMode_Gui ==
         ParametersData.ShootingMode.MANUAL;
 
-      cbAv.Enabled = tvEnabled;
+      cbAv.Enabled = avEnabled;
 
       try
       {
-        cbAv.SelectedItem = (tvEnabled ?
-          (object)camera.ParametersData.Av_Gui : null);
+        cbAv.SelectedItem = (avEnabled ?
+          camera.ParametersData.Av_Gui : null);
       }
       catch {}
 
-      cbTv.Enabled = avEnabled;
+      cbTv.Enabled = tvEnabled;
 
       try
       {
-        cbTv.SelectedItem = (avEnabled ?
-          (object)camera.ParametersData.Tv_Gui : null);
+        cbTv.SelectedItem = (tvEnabled ?
+          camera.ParametersData.Tv_Gui : null);
       }
       catch {}
 
