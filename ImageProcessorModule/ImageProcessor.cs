@@ -27,26 +27,10 @@ namespace ImageProcessorModule {
             set { skipButtonEnabled = value; }
         }
 
-		private EventHandler<ImageProcessorEventArgs> _SetAsDefaultPressed = (s, e) => {};
+		private EventHandler<ImageProcessorEventArgs> setAsDefaultPressed = (s, e) => {};
 		private event EventHandler<ImageProcessorEventArgs> SetAsDefaultPressed {
-            add {
-				EventHandler<ImageProcessorEventArgs> handler = _SetAsDefaultPressed;
-                EventHandler<ImageProcessorEventArgs> comparand;
-				do {
-					comparand = handler;
-					EventHandler<ImageProcessorEventArgs> newHandler = (EventHandler<ImageProcessorEventArgs>)Delegate.Combine(comparand, value);
-					handler = System.Threading.Interlocked.CompareExchange<EventHandler<ImageProcessorEventArgs>>(ref _SetAsDefaultPressed, newHandler, comparand);
-				}while(handler != comparand);
-			}
-			remove {
-                EventHandler<ImageProcessorEventArgs> handler = _SetAsDefaultPressed;
-                EventHandler<ImageProcessorEventArgs> comparand;
-				do {
-					comparand = handler;
-					EventHandler<ImageProcessorEventArgs> newHandler = (EventHandler<ImageProcessorEventArgs>)Delegate.Remove(comparand, value);
-					handler = System.Threading.Interlocked.CompareExchange<EventHandler<ImageProcessorEventArgs>>(ref _SetAsDefaultPressed, newHandler, comparand);
-				} while (handler != comparand);
-			}
+            add { setAsDefaultPressed += value; }
+            remove { setAsDefaultPressed -= value; }
 		}
         #region Private Fields
 
@@ -780,7 +764,7 @@ namespace ImageProcessorModule {
 
             if (NeedManualProcess()) {
                 using (var form = new ImageProcessorForm(this) { SkipButtonEnabled = SkipButtonEnabled }) {
-                    form.SetAsDefaultPressed += _SetAsDefaultPressed;
+                    form.SetAsDefaultPressed += setAsDefaultPressed;
                     form.ShowDialog();
                 }
                 if (Mode == ImageProcessorMode.Configuration) {
