@@ -7,7 +7,6 @@ using Emgu.CV.Structure;
 using System.Drawing;
 using ImageProcessorModule.Properties;
 using Mars.Common.Tools;
-using MM=System.Math;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 
@@ -444,7 +443,7 @@ namespace ImageProcessorModule {
             byte[] lutForBrightnessContrast = GetLutForBrightnessAndContrast(); 
             byte[] lutForGamma = GetLutForGamma();
             
-            Image<Bgr, byte> returnImage = (sharpedImage.Copy());
+            Image<Bgr, byte> returnImage = sharpedImage.Copy();
             using (Matrix<Byte> lut2 = new Matrix<byte>(lutForGamma)) {
                 if (Gamma != 1.0f) {
                     CvInvoke.cvLUT(returnImage, returnImage, lut2);
@@ -555,7 +554,7 @@ namespace ImageProcessorModule {
         private byte[] GetLutForGamma() {
             byte[] lut = new byte[256];
             for (int i = 0; i < 256; i++) {
-                lut[i] = (byte)MM.Min(255, (int)(255 * Math.Pow(i / 255f, 1.0f / Gamma) + 0.5));
+                lut[i] = (byte)Math.Min(255, (int)(255 * Math.Pow(i / 255f, 1.0f / Gamma) + 0.5));
             }
             return lut;
         }
@@ -631,7 +630,6 @@ namespace ImageProcessorModule {
         private Rectangle GetCropRectangle() {
             if (!ApplyCropRectangle) return new Rectangle(new Point(0, 0), realImage.Size);
 
-            Point processedImageOffset = new Point(0, 0);
             Size cropImageSize = realImage.Size;
             RectangleF newCropRect = faceRectangle;
 
@@ -727,7 +725,7 @@ namespace ImageProcessorModule {
         }//GetCropRectangle
 
         public static Rectangle TranslateRectangle(Size srcSize, Size destSize, Rectangle rectangle) {
-            RectangleF srcRect = (RectangleF)rectangle;
+            RectangleF srcRect = rectangle;
 
             float ratioW = ((float)destSize.Width) / ((float)srcSize.Width); //real to preview
             float ratioH = ((float)destSize.Height) / ((float)srcSize.Height);
