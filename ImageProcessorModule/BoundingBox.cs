@@ -19,9 +19,9 @@ namespace ImageProcessorModule
         /// <returns>The bounding rectangle of the object on the specified image.</returns>
         public static Rectangle FindObject(Image<Bgr, byte> image)
         {
-            var normalimage = new Image<Gray, byte>(image.Size);
-            normalimage.ConvertFrom(image);
-            var rectangle = FindObject(normalimage);
+            var grayImage = new Image<Gray, byte>(image.Size);
+            grayImage.ConvertFrom(image);
+            var rectangle = FindObject(grayImage);
             var hasObject = ObjectIsFound(rectangle, image.Size);
             return hasObject ? rectangle : Rectangle.Empty;
         }

@@ -29,7 +29,7 @@ namespace ImageProcessorModule
             int minSize = (int)(System.Math.Min(image.Height, image.Width) * configuration.MinSize);
 
             var cascade = new HaarCascade(haarCascadeFile);
-            var nonObjectFaces = image.DetectHaarCascade(
+            var faces = image.DetectHaarCascade(
                 cascade,
                 configuration.ScaleFactor,
                 configuration.MinNeighbors,
@@ -38,9 +38,9 @@ namespace ImageProcessorModule
 
             var rects = new List<Rectangle>();
 
-            if (nonObjectFaces.Length > 0)
+            if (faces.Length > 0)
             {
-                rects.AddRange(nonObjectFaces[0].Select(f => f.rect));
+                rects.AddRange(faces[0].Select(f => f.rect));
             }
             return rects;
         }

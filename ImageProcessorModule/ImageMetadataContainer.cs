@@ -79,7 +79,7 @@ namespace ImageProcessorModule
             
             foreach (var query in imageMetadata)
             {
-                var query2 = fullQuery + query;
+                var itemFullQuery = fullQuery + query;
                 object metadataObj;
                 try
                 {
@@ -90,11 +90,11 @@ namespace ImageProcessorModule
                     metadataObj = ex.Message;
                 }
                 
-                writer.WriteLine("{0}, {1}, {2}", query2, query, metadataObj);
+                writer.WriteLine("{0}, {1}, {2}", itemFullQuery, query, metadataObj);
                 var bitmapMetadata = metadataObj as BitmapMetadata;
                 if (bitmapMetadata != null)
                 {
-                    PrintMetadata(bitmapMetadata, query2, writer);
+                    PrintMetadata(bitmapMetadata, itemFullQuery, writer);
                 }
             }
         }
@@ -117,14 +117,14 @@ namespace ImageProcessorModule
                     if (bitmapDecoder.Frames.Count > 0)
                     {
                         var bitmapFrame = bitmapDecoder.Frames[0];
-                        var bitmapFrame2 = BitmapFrame.Create(bitmapFrame, bitmapFrame.Thumbnail, metadata, bitmapFrame.ColorContexts);
+                        var taggedFrame = BitmapFrame.Create(bitmapFrame, bitmapFrame.Thumbnail, metadata, bitmapFrame.ColorContexts);
 
                         var codec = sourcefileName.Equals(fileName, StringComparison.CurrentCultureIgnoreCase)
                                         ? sourceCodec
                                         : bitmapDecoder.CodecInfo.ContainerFormat;
                      
                         var bitmapEncoder = BitmapEncoder.Create(codec);
-                        bitmapEncoder.Frames.Add(bitmapFrame2);
+                        bitmapEncoder.Frames.Add(taggedFrame);
                         bitmapEncoder.Save(bitmapDecoderMemory);
                     }
                 }

@@ -444,14 +444,14 @@ namespace ImageProcessorModule {
             byte[] lutForGamma = GetLutForGamma();
             
             Image<Bgr, byte> returnImage = sharpedImage.Copy();
-            using (Matrix<Byte> lut2 = new Matrix<byte>(lutForGamma)) {
+            using (Matrix<Byte> gammaLut = new Matrix<byte>(lutForGamma)) {
                 if (Gamma != 1.0f) {
-                    CvInvoke.cvLUT(returnImage, returnImage, lut2);
+                    CvInvoke.cvLUT(returnImage, returnImage, gammaLut);
                 }
             }
-            using (Matrix<Byte> lut1 = new Matrix<byte>(lutForBrightnessContrast)) {
+            using (Matrix<Byte> brightnessContrastLut = new Matrix<byte>(lutForBrightnessContrast)) {
                 if (Brightness != 0 || Contrast != 0) {
-                    CvInvoke.cvLUT(returnImage, returnImage, lut1);
+                    CvInvoke.cvLUT(returnImage, returnImage, brightnessContrastLut);
                 }
             }
        

@@ -287,12 +287,12 @@ namespace ImageProcessorModule
             {
                 for (int k = 0; k < image.Width; k++)
                 {
-                    byte pixelR = grayImage.Data[i, k, 0];
+                    byte pixelB = grayImage.Data[i, k, 0];
                     byte pixelG = grayImage.Data[i, k, 1];
-                    byte pixelB = grayImage.Data[i, k, 2];
+                    byte pixelR = grayImage.Data[i, k, 2];
 
                     // mean value
-                    byte temp = (byte)((pixelR + pixelG + pixelB) / 3);
+                    byte temp = (byte)((pixelB + pixelG + pixelR) / 3);
 
                     grayImage.Data[i, k, 2] = grayImage.Data[i, k, 1] = grayImage.Data[i, k, 0] = temp;
                 }
