@@ -17,9 +17,6 @@ using Mars.Common.FormState;
 using Mars.Common.Tools;
 using Mars.Features.Tools;
 
-using MarsResources = Mars.Common.Properties.Resources;
-using PointF = System.Drawing.PointF;
-
 namespace ImageProcessorModule
 {
     public class ImageProcessorForm : Form, ISaveableForm
