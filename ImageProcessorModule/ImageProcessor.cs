@@ -7,7 +7,6 @@ using Emgu.CV.Structure;
 using System.Drawing;
 using ImageProcessorModule.Properties;
 using Mars.Common.Tools;
-using MM=System.Math;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 
@@ -27,26 +26,10 @@ namespace ImageProcessorModule {
             set { skipButtonEnabled = value; }
         }
 
-		private EventHandler<ImageProcessorEventArgs> _SetAsDefaultPressed = (s, e) => {};
+		private EventHandler<ImageProcessorEventArgs> setAsDefaultPressed = (s, e) => {};
 		private event EventHandler<ImageProcessorEventArgs> SetAsDefaultPressed {
-            add {
-				EventHandler<ImageProcessorEventArgs> handler = _SetAsDefaultPressed;
-                EventHandler<ImageProcessorEventArgs> comparand;
-				do {
-					comparand = handler;
-					EventHandler<ImageProcessorEventArgs> newHandler = (EventHandler<ImageProcessorEventArgs>)Delegate.Combine(comparand, value);
-					handler = System.Threading.Interlocked.CompareExchange<EventHandler<ImageProcessorEventArgs>>(ref _SetAsDefaultPressed, newHandler, comparand);
-				}while(handler != comparand);
-			}
-			remove {
-                EventHandler<ImageProcessorEventArgs> handler = _SetAsDefaultPressed;
-                EventHandler<ImageProcessorEventArgs> comparand;
-				do {
-					comparand = handler;
-					EventHandler<ImageProcessorEventArgs> newHandler = (EventHandler<ImageProcessorEventArgs>)Delegate.Remove(comparand, value);
-					handler = System.Threading.Interlocked.CompareExchange<EventHandler<ImageProcessorEventArgs>>(ref _SetAsDefaultPressed, newHandler, comparand);
-				} while (handler != comparand);
-			}
+            add { setAsDefaultPressed += value; }
+            remove { setAsDefaultPressed -= value; }
 		}
         #region Private Fields
 
@@ -460,15 +443,15 @@ namespace ImageProcessorModule {
             byte[] lutForBrightnessContrast = GetLutForBrightnessAndContrast(); 
             byte[] lutForGamma = GetLutForGamma();
             
-            Image<Bgr, byte> returnImage = (sharpedImage.Copy());
-            using (Matrix<Byte> lut2 = new Matrix<byte>(lutForGamma)) {
+            Image<Bgr, byte> returnImage = sharpedImage.Copy();
+            using (Matrix<Byte> gammaLut = new Matrix<byte>(lutForGamma)) {
                 if (Gamma != 1.0f) {
-                    CvInvoke.cvLUT(returnImage, returnImage, lut2);
+                    CvInvoke.cvLUT(returnImage, returnImage, gammaLut);
                 }
             }
-            using (Matrix<Byte> lut1 = new Matrix<byte>(lutForBrightnessContrast)) {
+            using (Matrix<Byte> brightnessContrastLut = new Matrix<byte>(lutForBrightnessContrast)) {
                 if (Brightness != 0 || Contrast != 0) {
-                    CvInvoke.cvLUT(returnImage, returnImage, lut1);
+                    CvInvoke.cvLUT(returnImage, returnImage, brightnessContrastLut);
                 }
             }
        
@@ -571,7 +554,7 @@ namespace ImageProcessorModule {
         private byte[] GetLutForGamma() {
             byte[] lut = new byte[256];
             for (int i = 0; i < 256; i++) {
-                lut[i] = (byte)MM.Min(255, (int)(255 * Math.Pow(i / 255f, 1.0f / Gamma) + 0.5));
+                lut[i] = (byte)Math.Min(255, (int)(255 * Math.Pow(i / 255f, 1.0f / Gamma) + 0.5));
             }
             return lut;
         }
@@ -647,7 +630,6 @@ namespace ImageProcessorModule {
         private Rectangle GetCropRectangle() {
             if (!ApplyCropRectangle) return new Rectangle(new Point(0, 0), realImage.Size);
 
-            Point processedImageOffset = new Point(0, 0);
             Size cropImageSize = realImage.Size;
             RectangleF newCropRect = faceRectangle;
 
@@ -743,7 +725,7 @@ namespace ImageProcessorModule {
         }//GetCropRectangle
 
         public static Rectangle TranslateRectangle(Size srcSize, Size destSize, Rectangle rectangle) {
-            RectangleF srcRect = (RectangleF)rectangle;
+            RectangleF srcRect = rectangle;
 
             float ratioW = ((float)destSize.Width) / ((float)srcSize.Width); //real to preview
             float ratioH = ((float)destSize.Height) / ((float)srcSize.Height);
@@ -780,7 +762,7 @@ namespace ImageProcessorModule {
 
             if (NeedManualProcess()) {
                 using (var form = new ImageProcessorForm(this) { SkipButtonEnabled = SkipButtonEnabled }) {
-                    form.SetAsDefaultPressed += _SetAsDefaultPressed;
+                    form.SetAsDefaultPressed += setAsDefaultPressed;
                     form.ShowDialog();
                 }
                 if (Mode == ImageProcessorMode.Configuration) {

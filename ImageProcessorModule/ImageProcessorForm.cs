@@ -17,9 +17,6 @@ using Mars.Common.FormState;
 using Mars.Common.Tools;
 using Mars.Features.Tools;
 
-using MarsResources = Mars.Common.Properties.Resources;
-using PointF = System.Drawing.PointF;
-
 namespace ImageProcessorModule
 {
     public class ImageProcessorForm : Form, ISaveableForm
@@ -148,8 +145,8 @@ namespace ImageProcessorModule
             }
 
             trackZoom.Value = imageProcessor.Zoom;
-            numVOffset.Value = (decimal)imageProcessor.VerticalOffset;
-            numHOffset.Value = (decimal)imageProcessor.HorizontalOffset;
+            numVOffset.Value = imageProcessor.VerticalOffset;
+            numHOffset.Value = imageProcessor.HorizontalOffset;
             numWidthRatio.Value = imageProcessor.WidthRatio;
             numHeightRatio.Value = imageProcessor.HeightRatio;
             cbFrameEffect.SelectedIndex = imageProcessor.FrameEffect;
@@ -287,12 +284,12 @@ namespace ImageProcessorModule
             {
                 for (int k = 0; k < image.Width; k++)
                 {
-                    byte pixelR = grayImage.Data[i, k, 0];
+                    byte pixelB = grayImage.Data[i, k, 0];
                     byte pixelG = grayImage.Data[i, k, 1];
-                    byte pixelB = grayImage.Data[i, k, 2];
+                    byte pixelR = grayImage.Data[i, k, 2];
 
                     // mean value
-                    byte temp = (byte)((pixelR + pixelG + pixelB) / 3);
+                    byte temp = (byte)((pixelB + pixelG + pixelR) / 3);
 
                     grayImage.Data[i, k, 2] = grayImage.Data[i, k, 1] = grayImage.Data[i, k, 0] = temp;
                 }
