@@ -70,7 +70,9 @@ namespace Mars.quariVia.Core.Cli
             captureCompleted = isCapturing
                 .DistinctUntilChanged()
                 .Where(x => !x)
-                .Select(_ => Unit.Default);
+                .Select(_ => Unit.Default)
+                .Replay(1)
+                .AutoConnect(0);
         }
 
         public void Run(CommandLineParameters parameters)

@@ -135,7 +135,8 @@ namespace Mars.quariVia.Core.Cli
 
 		private static string NormalizeTrailingSeparator(string s)
 		{
-			return s.TrimEnd(System.IO.Path.DirectorySeparatorChar);
+			var trimmed = s.TrimEnd(System.IO.Path.DirectorySeparatorChar);
+			return trimmed.Length < s.Length && System.IO.Path.GetPathRoot(s) == s ? s : trimmed;
 		}
 	}
 

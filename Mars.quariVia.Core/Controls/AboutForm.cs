@@ -42,7 +42,8 @@ namespace Mars.quariVia.Core.Controls
 
 		private void AboutFormLoad(object sender, EventArgs e)
 		{
-			logoPictureBox.Image = logo.ToBitmap();
+			if (logo != null)
+				logoPictureBox.Image = logo.ToBitmap();
 			Text = String.Format("{0} {1}", Text, AppInfo.ProductName);
 			labelProductName.Text = String.Format("{0} {1}", AppInfo.ProductName, AppInfo.Version);
 			labelProductName.Visible = true;

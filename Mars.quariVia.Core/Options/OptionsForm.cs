@@ -53,6 +53,7 @@ namespace Mars.quariVia.Core.Options {
                 Save();
                 if (applyAfterRestartText.Count > 0)
                     MessageBox.Show(this, JoinStrings(applyAfterRestartText), AppInfo.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                DialogResult = DialogResult.OK;
             }
         }
 

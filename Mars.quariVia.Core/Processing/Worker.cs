@@ -171,11 +171,14 @@ namespace Mars.quariVia.Core.Processing
                             }
                             ApplyProcessors(context, ProcessorMode.CapturingPostProcess);
                             destination.Receive(context);
+                            if (context.Preview != preview)
+                                context.Preview.Dispose();
                         }
                     }
                     catch (ExternalException)
                     {
                         messagingService.Error(Resources.LoadFileError);
+                        return CaptureResult.Fail;
                     }
                     finally
                     {

@@ -26,6 +26,10 @@ namespace Mars.quariVia.Core.Processors
 			bgr.SetValue(new Bgr(underExpositionColor), underExposed);
 			bgr.SetValue(new Bgr(overExpositionColor), overExposed);
 			context.Preview = bgr.Bitmap;
+			hls.Dispose();
+			lightness.Dispose();
+			underExposed.Dispose();
+			overExposed.Dispose();
 		}
 	}
 }

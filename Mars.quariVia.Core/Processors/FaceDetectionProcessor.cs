@@ -131,8 +131,9 @@ namespace Mars.quariVia.Core.Processors
 			{
 				Monitor.Enter(SyncRoot, ref lockTaken);
 				DetectFace(context);
-				if (Result != null)
-					context.FaceDetectionResult = Result.Clone(); 
+				var result = Result;
+				if (result != null)
+					context.FaceDetectionResult = result.Clone(); 
 			}
 			finally
 			{

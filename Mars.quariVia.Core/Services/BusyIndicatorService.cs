@@ -37,7 +37,7 @@ namespace Mars.quariVia.Core.Services
 		private IDisposable ShowForm<T>(BusyIndicator<T> indicator) where T : Form, new()
 		{
 			scheduler.Schedule(indicator.Show);
-			Scheduler.TaskPool.Schedule(Application.DoEvents);
+			scheduler.Schedule(Application.DoEvents);
 
 			return new Disposable(() => scheduler.Schedule(indicator.Close));
 		}
@@ -67,7 +67,8 @@ namespace Mars.quariVia.Core.Services
 				if (form == null)
 					form = new TForm();
 				form.Parent = parent;
-				form.Text = message;
+				if (!formIsExternallyOwned)
+					form.Text = message;
 				form.TabStop = false;
 				form.BringToFront();
 				form.Show();

@@ -40,6 +40,7 @@ namespace Mars.quariVia.Core.Tlc
 			form.Interval = Settings.Default.TlcInterval;
 
 			form.ShowDialog();
+			form.Dispose();
 		}
 
 

@@ -133,7 +133,7 @@ namespace Mars.quariVia.Core.UI
                 if (toolStripItem != null)
                     toolStripItem.Text = value;
                 if (menuItem != null)
-                    menuItem.Text = value;
+                    menuItem.Text = ContextMenuText ?? value;
             }
         }
 
@@ -167,6 +167,7 @@ namespace Mars.quariVia.Core.UI
                         ShortcutKeyDisplayString = ShortcutKeyDisplayString,
                         Alignment = Alignment,
                         ImageAlign = ImageAlign,
+                        TextImageRelation = TextImageRelation,
                     };
                     var subitems = Items.Select(x => x.GetToolStripItem()).ToArray();
                     result.DropDownItems.AddRange(subitems);

@@ -25,8 +25,14 @@ namespace Mars.quariVia.Core.Messaging.Twain
 			{
 				var semaphore = Semaphore.OpenExisting(semaphoreName);
 
-				semaphore.Release();
-				semaphore.Close();
+				try
+				{
+					semaphore.Release();
+				}
+				finally
+				{
+					semaphore.Close();
+				}
 
 				Log.DebugFormat("'{0}' signal have been sent", semaphoreName);
 

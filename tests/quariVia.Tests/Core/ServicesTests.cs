@@ -149,6 +149,7 @@ namespace quariVia.Tests.Core
             {
                 tabs = Field<TabControl>(form, "tabControl").TabPages.Cast<TabPage>().Select(tab => tab.Text).ToArray();
                 SetPrefix(form, "bad/prefix");
+                form.Close();
             }, Close);
             container.Resolve<IOptionsService>().Show();
 
