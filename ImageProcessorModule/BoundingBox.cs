@@ -22,6 +22,7 @@ namespace ImageProcessorModule
             var grayImage = new Image<Gray, byte>(image.Size);
             grayImage.ConvertFrom(image);
             var rectangle = FindObject(grayImage);
+            grayImage.Dispose();
             var hasObject = ObjectIsFound(rectangle, image.Size);
             return hasObject ? rectangle : Rectangle.Empty;
         }
@@ -44,8 +45,10 @@ namespace ImageProcessorModule
             var resized = factor < 1 ? image.Resize(factor, INTER.CV_INTER_LINEAR) : image;
 
             var smoothed = resized.SmoothBlur(3, 3);
-            var edges = smoothed.Canny(new Gray(30), new Gray(90));
-            edges = edges.Dilate(1);            
+            var canny = smoothed.Canny(new Gray(30), new Gray(90));
+            var edges = canny.Dilate(1);            
+            smoothed.Dispose();
+            canny.Dispose();
 
             var contours = edges.FindContours(CHAIN_APPROX_METHOD.CV_CHAIN_APPROX_SIMPLE, RETR_TYPE.CV_RETR_TREE);
             var biggest = default(Rectangle);
@@ -56,6 +59,8 @@ namespace ImageProcessorModule
                     biggest = current;
                 contours = contours.HNext;
             }
+            edges.Dispose();
+            if (factor < 1) resized.Dispose();
 
             var result = biggest;
 

@@ -77,6 +77,9 @@ namespace ImageProcessorModule {
         /// </summary>
         private void Initialize(Bitmap image) {
             Gamma = 1.0f;           
+            ProcessingResult = ImageProcessorResult.Save;
+            var previousImage = realImage;
+            var previousPreview = previewImage;
             //copy original image
             realImage = new Image<Bgr, byte>(image);
             //copy constrained image to detect face quicker
@@ -86,6 +89,7 @@ namespace ImageProcessorModule {
             if (realImage.Width > MaxImageWidth) //shrink the image
             {
                 ratio = (float)MaxImageWidth / realImage.Width;
+                constrainedImage.Dispose();
                 constrainedImage = realImage.Resize(ratio, INTER.CV_INTER_LINEAR);
                 imageIsResized = true;
             }
@@ -96,6 +100,8 @@ namespace ImageProcessorModule {
             } else {
                 previewImage = realImage;
             }
+            if (previousPreview != null && previousPreview != previousImage) previousPreview.Dispose();
+            if (previousImage != null) previousImage.Dispose();
 
             faceRectangle = processingAlgorithm.GetObjectRectangle(constrainedImage);             
             //Processing - get face rectangle
@@ -137,6 +143,7 @@ namespace ImageProcessorModule {
 
         //RELEASE RESOURCES
         public void Dispose() {
+            if (previewImage!=null && previewImage!=realImage) previewImage.Dispose();
             if (realImage!=null) realImage.Dispose();
             if (sharpedImage!=null) sharpedImage.Dispose();
         }
@@ -190,7 +197,9 @@ namespace ImageProcessorModule {
             var bmp = result.Bitmap;
             if (bmp == null) return null;
 
-            return (Bitmap) bmp.Clone();
+            var clone = (Bitmap) bmp.Clone();
+            result.Dispose();
+            return clone;
         }
 
         public Image<Bgr, byte> PreviewImage {
@@ -485,7 +494,9 @@ namespace ImageProcessorModule {
                 return image;
 
             var resizer = new ImageResizer();
-            return resizer.Resize(image, ResultSize);
+            var resized = resizer.Resize(image, ResultSize);
+            image.Dispose();
+            return resized;
         }
 
         //crops image corners to add rounded corners
@@ -506,12 +517,17 @@ namespace ImageProcessorModule {
             GraphicsPath path = CreateRoundRect(0, 0, width, height, radius);
 
             //fill the whole image with the background color
-            g.FillRectangle(new SolidBrush(RoundedCornerBackground), 0, 0, width, height);
+            using (var brush = new SolidBrush(RoundedCornerBackground))
+                g.FillRectangle(brush, 0, 0, width, height);
 
             //crop the image with round corner rectangle 
-            g.Clip = new Region(path);
+            using (var region = new Region(path))
+                g.Clip = region;
 
             g.DrawImage(bitmapCopy, 0, 0);
+            g.Dispose();
+            bitmapCopy.Dispose();
+            path.Dispose();
 
         }
         
@@ -771,7 +787,8 @@ namespace ImageProcessorModule {
             }
 
             File.Delete(imageName);
-            using (var bitmap = new Bitmap(ProcessedImage.Bitmap))
+            using (var processedImage = ProcessedImage)
+            using (var bitmap = new Bitmap(processedImage.Bitmap))
                 bitmap.Save(imageName, imageFormat);
 
             RestoreTags();

@@ -189,7 +189,9 @@ namespace ImageProcessorModule
 
         private void SetResultSizeLabel()
         {
-            var imageSize = imageProcessor.ProcessedImage.Size;
+            Size imageSize;
+            using (var processedImage = imageProcessor.ProcessedImage)
+                imageSize = processedImage.Size;
             string resizing = imageProcessor.ResizingEnabled ? Resources.Enabled : Resources.Disabled;
 
             string sizeLabel = string.Format(Resources.ImageSizeLabel, imageSize.Width, imageSize.Height);
@@ -229,6 +231,8 @@ namespace ImageProcessorModule
 
             realImage = imageProcessor.RealImage;
             scale = ResizingUtils.CalcScale(realImage.Size, imgSource.Size);
+            if (image != null) image.Dispose();
+            if (grayImage != null) grayImage.Dispose();
             image = realImage.Resize(scale, INTER.CV_INTER_LINEAR);
 
             MakeGrayscaledImage();
@@ -363,7 +367,12 @@ namespace ImageProcessorModule
             cropRect.Offset(imageOffset);
             faceRectControl.CropRectangle = cropRect;
 
+            IImage shown = imgResult.Image;
             imgResult.Image = imageProcessor.PreviewImage;
+            if (shown != null)
+            {
+                shown.Dispose();
+            }
         }
 
         private void ImgResultPaint(object sender, PaintEventArgs e)
@@ -579,6 +588,7 @@ namespace ImageProcessorModule
 
             var roundCornersForm = new RoundCornersForm(imageProcessor, handler);
             roundCornersForm.ShowDialog();
+            roundCornersForm.Dispose();
         }
 
         private float GetOffsetStep(int value)
@@ -691,7 +701,7 @@ namespace ImageProcessorModule
 
         private void TrySave()
         {
-            if (btnSave.Enabled)
+            if (btnSave.Visible && btnSave.Enabled)
             {
                 BtnSaveClick(this, EventArgs.Empty);
             }
