@@ -247,6 +247,7 @@ namespace Mars.quariVia.Ps
                             {
                                 Log.ErrorFormat("Incorrect camera mode: {0}", theCamera.Parameters.ShootingMode_Camera);
                                 CameraError = CameraError.IncorrectMode;
+                                theCamera.closeSession();
                                 DisposeMe();
                                 return;
                             }

@@ -312,12 +312,12 @@ namespace Mars.quariVia.Ps.Camera
             Marshal.Copy(data1, outInts, 0, fileInfo.fileSize);
             Marshal.FreeHGlobal(data1);
 
-            removeFile(fileInfo.handle);
-
             using (BinaryWriter writer = new BinaryWriter(File.Open(outputFileName, FileMode.Create)))
             {
                 writer.Write(outInts);
             }
+
+            removeFile(fileInfo.handle);
         }
 
         public void OpenSession()
