@@ -74,6 +74,7 @@ namespace Mars.quariVia.Ps.Gui
         {
             var frm = createFatalErrorDialog();
             DialogResult result = frm.ShowDialog();
+            frm.Dispose();
 		
 		    NeedsReconnect = (result == DialogResult.Retry);
         }

@@ -256,6 +256,9 @@ namespace Mars.quariVia.Ps.Gui
 
 		    foreach (var c in controls)
 		        c.Enabled = !locked;
+
+		    if (!locked && camera != null)
+		        LoadProperty();
 		}
 
         private void cbRedEyeCorr_SelectedIndexChanged(object sender, System.EventArgs e)
