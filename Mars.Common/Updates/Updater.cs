@@ -82,7 +82,9 @@ namespace Mars.Common.Updates
 
         private static Version ReadNewestVersion(string source)
         {
-            string text = File.Exists(source) ? File.ReadAllText(source) : new WebClient().DownloadString(source);
+            string text;
+            using (var client = new WebClient())
+                text = File.Exists(source) ? File.ReadAllText(source) : client.DownloadString(source);
             return new Version(text.Trim());
         }
 
