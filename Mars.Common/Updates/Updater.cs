@@ -83,8 +83,11 @@ namespace Mars.Common.Updates
         private static Version ReadNewestVersion(string source)
         {
             string text;
-            using (var client = new WebClient())
-                text = File.Exists(source) ? File.ReadAllText(source) : client.DownloadString(source);
+            if (File.Exists(source))
+                text = File.ReadAllText(source);
+            else
+                using (var client = new WebClient())
+                    text = client.DownloadString(source);
             return new Version(text.Trim());
         }
 
